@@ -1,0 +1,96 @@
+using UnityEngine;
+using System.Collections.Generic;
+#if UNITY_STANDALONE
+using Box2dSharp;
+#else
+using Box2D.XNA;
+#endif
+
+
+public class GhostRecorder : NSObject
+{
+	protected NSMutableArray recordingSprites_;
+	protected PhysicsEntity recordingEntity_;
+
+	public NSMutableArray RecordingSprites
+	{
+		get{ return recordingSprites(); }
+		set{ setRecordingSprites(value); }
+	}
+	
+	public NSMutableArray recordingSprites ()
+    {return recordingSprites_;}
+	
+	public void setRecordingSprites (NSMutableArray recordingSprites)
+    { recordingSprites_ = recordingSprites;}
+	
+	public PhysicsEntity RecordingEntity
+	{
+		get{ return recordingEntity(); }
+	}
+	
+    public PhysicsEntity recordingEntity ()
+    {return recordingEntity_;}
+	
+	
+	public static object RecorderWithEntity (PhysicsEntity physicsEntity)
+    {
+		return new GhostRecorder().initWithEntity(physicsEntity);
+	}
+	
+	public virtual object initWithEntity (PhysicsEntity physicsEntity)
+    {
+		if(init () != null)
+		{
+			recordingSprites_ = (NSMutableArray)(new NSMutableArray()).init();
+
+			recordGhostSprites(physicsEntity);
+		}
+		
+		return this;
+	}
+
+	public void recordGhostSprites (PhysicsEntity physicsEntity)
+	{
+		recordingEntity_ = physicsEntity;
+		
+		IEnumerator<object> enumerator = physicsEntity.objectList().objectEnumerator();
+		
+		Entity child;
+		
+		while((child = (Entity)enumerator.nextObject()) != null)
+		{
+			if(child is Sprite)
+			{
+				RecordState type = ((Sprite )child).recordable();
+				
+				if(type != RecordState.RECORD_NO)
+				{
+					((Sprite )child).setHasGhost(true);
+					SpriteGhost ghost = ((Sprite )child).ghostSprite();
+					
+					recordingSprites_.addObject(ghost);
+					ghost.IsReference = type == RecordState.RECORD_RELATIVE;
+				}
+			}
+		}
+	}
+	
+	public void swapBuffers()
+	{
+		if(recordingSprites_ != null)
+		{
+			foreach(SpriteGhost ghost in recordingSprites_)
+			{
+				ghost.swapBuffers();
+			}
+		}
+	}
+	
+	public bool saveToFile(string fileName)
+	{
+		StdC._NYI("GhostRecorder.saveToFile");
+
+		return true;
+	}
+}

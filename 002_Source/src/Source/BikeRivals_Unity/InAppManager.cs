@@ -1,0 +1,6 @@
+public class InAppManager
+{
+	private static InAppManager instance = new InAppManager();
+
+	public static InAppManager sharedInAppManager() { return instance; }
+}

@@ -1,0 +1,8 @@
+public class NSMutableData
+{
+}
+
+enum NSDataWriting
+{
+	NSDataWritingAtomic,
+}

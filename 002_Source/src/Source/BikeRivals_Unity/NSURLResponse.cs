@@ -1,0 +1,8 @@
+public class NSURLResponse
+{
+
+}
+
+public class NSHTTPURLResponse : NSURLResponse
+{
+}

@@ -1,0 +1,4 @@
+public class WebHandler
+{
+	public static void InitCredentials() {}
+}

@@ -1,0 +1,5 @@
+public class TransactionManager
+{
+	public static void restoreAllProducts() {}
+
+}

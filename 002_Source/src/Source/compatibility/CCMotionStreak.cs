@@ -1,0 +1,5 @@
+public class CCMotionStreak : CCNode
+{
+
+	public void setColor(ccColor3B a) {}
+}

@@ -1,0 +1,10 @@
+public class NSLock
+{
+	public void @lock ()
+	{
+	}
+	
+	public void unlock ()
+	{
+	}
+}

@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Generic;
+
+public class NSUserDefaults : NSObject
+{
+	Dictionary<string, System.Object> defaults;
+
+	static NSUserDefaults instance = new NSUserDefaults ();
+
+	public override void setValue (object value, string property)
+	{
+		if (value is NSNumber)
+			this.setObject ((NSNumber)value, property);
+		else if (value is string)
+			this.setObject ((string)value, property);
+		else if (value is NSMutableDictionary)
+			this.setObject ((NSMutableDictionary)value, property);
+		else
+			StdC._NYI ();
+	}
+
+	[System.Diagnostics.DebuggerStepThrough]
+	public static NSUserDefaults standardUserDefaults ()
+	{
+		return instance;
+	}
+
+	private NSUserDefaults ()
+	{
+		defaults = new Dictionary<string, System.Object> ();
+		StdC._NYI ();
+	}
+	
+	public void setBool (bool _saveData, string key)
+	{
+		defaults [key] = _saveData;
+	}
+
+	public void setInteger (int _saveData, string key)
+	{
+		defaults [key] = _saveData;
+	}
+
+	public void setObject (NSMutableDictionary _saveData, string key)
+	{
+		Dictionary<string, System.Object> saveData = _NSCollectionConverter.DictionaryWithNSDictionary (_saveData);
+		defaults [key] = saveData;
+	}
+
+	public void setObject (bool _saveData, string key)
+	{
+		defaults [key] = _saveData;
+	}
+
+	public void setObject (NSNumber _saveData, string key)
+	{
+		defaults [key] = _saveData._rawNumber;
+	}
+
+	public void setObject (string _saveData, string key)
+	{
+		defaults [key] = _saveData;
+	}
+
+	public void setObject (Dictionary<string, object> data, string key)
+	{
+		defaults [key] = data;
+	}
+
+	public void remove (string key)
+	{
+		if (defaults.ContainsKey (key)) {
+			defaults.Remove (key);
+		}
+	}
+
+	public void removeObjectForKey (string key)
+	{
+		remove (key);
+	}
+
+	public NSMutableDictionary dictionaryForKey (string key)
+	{
+		if (!defaults.ContainsKey (key))
+			return null;
+		Dictionary<string, object> values = (Dictionary<string, object>)defaults [key];
+		return _NSCollectionConverter.NSDictionaryWithDictionary (values);
+	}
+
+	public T objectForKey<T> (string key) where T : class
+	{
+		if (!defaults.ContainsKey (key))
+			return null;
+		T result = defaults [key] as T;
+		return result;
+	}
+
+	public bool boolForKey (string key)
+	{
+		NSNumber n = numberForKey (key);
+		if (n == null)
+			return false;
+		return n.boolValue ();
+	}
+
+	public int integerForKey (string key)
+	{
+		NSNumber n = numberForKey (key);
+		if (n == null)
+			return 0;
+		return n.intValue ();
+	}
+
+	public string stringForKey (string key)
+	{
+		return this.objectForKey<string> (key);
+	}
+
+	public NSNumber numberForKey (string key)
+	{
+		if (!defaults.ContainsKey (key))
+			return null;
+		object rawInput = defaults [key];
+		if (rawInput is int) {
+			return NSNumber.numberWithInt ((int)rawInput);
+		} else if (rawInput is long) {
+			return NSNumber.numberWithLong ((long)rawInput);
+		} else if (rawInput is float) {
+			return NSNumber.numberWithFloat ((float)rawInput);
+		} else if (rawInput is double) {
+			return NSNumber.numberWithDouble ((double)rawInput);
+		} else if (rawInput is bool) {
+			return NSNumber.numberWithBool ((bool)rawInput);
+		}
+		return null;
+	}
+
+	public void synchronize ()
+	{
+		StdC._NYI ();
+	}
+}

@@ -1,0 +1,54 @@
+using System;
+
+public class NSZone {
+}
+
+public class NSAutoreleasePool {
+}
+
+public static class ObjectExtensions {
+	private static object fixup(object o) {
+		if(o is NSNumber) return (o as NSNumber)._rawNumber;
+		if(o is string) {
+			// we need to cut off any '14 years old' type values
+			var os = (string)o;
+			if(os.Length > 0) {
+				int i = 0;
+				for(i = 0; i < os.Length; i++) {
+					char c = os[i];
+					if(
+						Char.IsDigit(c) ||
+						c == '-' || c == '.' || c == 'e' || c == 'E'
+						) continue;
+					break;
+				}
+				if(i < os.Length) return os.Substring(0, i);
+				else return o;
+			}
+		}
+		return o;
+	}
+	
+	public static int intValue(this object o) { if(o == null) return 0; return Convert.ToInt32(fixup(o), System.Globalization.CultureInfo.InvariantCulture); }
+	public static uint uintValue(this object o) { if(o == null) return 0; return Convert.ToUInt32(fixup(o), System.Globalization.CultureInfo.InvariantCulture); }
+	public static uint unsignedIntegerValue(this object o) { return o.uintValue(); }
+	public static long longValue(this object o) { if(o == null) return 0; return Convert.ToInt64(fixup(o), System.Globalization.CultureInfo.InvariantCulture); }
+	public static long longLongValue(this object o) { if(o == null) return 0; return Convert.ToInt64(fixup(o), System.Globalization.CultureInfo.InvariantCulture); }
+	public static ulong ulongValue(this object o) { if(o == null) return 0; return Convert.ToUInt64(fixup(o), System.Globalization.CultureInfo.InvariantCulture); }
+	public static bool boolValue(this object o) { if(o == null) return false; if(o is string && ((string)o).ToLowerInvariant() == "no") return false; if(o is string && ((string)o).ToLowerInvariant() == "yes") return true; return Convert.ToBoolean(fixup(o), System.Globalization.CultureInfo.InvariantCulture); }
+	public static float floatValue(this object o) { if(o == null) return 0; return Convert.ToSingle(fixup(o), System.Globalization.CultureInfo.InvariantCulture); }
+	public static double doubleValue(this object o) { if(o == null) return 0; return Convert.ToDouble(fixup(o), System.Globalization.CultureInfo.InvariantCulture); }
+	
+	public static object pointerValue(this object o) { return o; }
+	
+	public static T init<T>(this T o) { return o; }
+	public static void release<T>(this T o) {  }
+	public static T retain<T>(this T o) { return o; }
+	public static T autorelease<T>(this T o) { return o; }
+
+	public static T copy<T>(this T o) where T : NSCopying { return (T)o.copyWithZone(null); }
+	public static string copy(this string o) { return o; } // C# strings are considered immutable, so we skip this for performance
+	public static T copyWithZone<T>(this T o, object zone) { return o; }
+
+	public static bool isEqual(this object o, object other) { return o.Equals(other); }
+}

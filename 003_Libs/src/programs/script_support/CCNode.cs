@@ -1,0 +1,4 @@
+public enum CCNode_enum0
+{
+	kCCNodeTagInvalid = -1
+}

@@ -1,0 +1,3 @@
+public interface CCLabelProtocol_optional : CCLabelProtocol {	
+	void setCString(char label);
+}
