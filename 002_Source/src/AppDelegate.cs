@@ -90,6 +90,11 @@ public class AppDelegate : NSObject, UIApplicationDelegate, CCDirectorDelegate, 
 		director_.runWithScene(MainLayer.scene());
 	}
 
+	public void applicationDidReceiveRemoteNotification(NSNotification notification)
+	{
+		global.GAMEMANAGER.notifications().didReceiveRemoteNotification(notification.userInfo());
+	}
+
 	public void applicationWillResignActive(UIApplication application)
 	{
 		// don't pause is playing a video //

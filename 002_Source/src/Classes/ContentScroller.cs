@@ -319,8 +319,8 @@ public class ContentScroller : CCNode, CCTouchOneByOneDelegate, CCRGBAProtocol
 
             if (_cascadeOpacity)
             {
-                CCNode[] pArrayData = _children.data;
-                uint count = _children.count();
+                CCNode[] pArrayData = _children.items.ToArray();
+                uint count = (uint)_children.count();
 
                 CCRGBAProtocol item;
 

@@ -1,8 +1,7 @@
 using System;
 using Box2D.XNA;
 using cocos2d;
-using Point = cocos2d.CGPoint;
-using Sprite = TexturePacker.Sprite;
+using Point = CGPoint;
 
 public class MonoCycle : Bike
 {

@@ -139,12 +139,12 @@ public class PhysicsDistanceJoint : PhysicsJoint
         d = p2 - p;
         float aTheta = StdC.atanf(d.Y / d.X);
         if (d.X < 0)
-            aTheta += (float)StdC.M_PI;
+            aTheta += (float)global.M_PI;
 
         d = pB - pA;
         float bTheta = StdC.atanf(d.Y / d.X);
         if (d.X < 0)
-            bTheta += (float)StdC.M_PI;
+            bTheta += (float)global.M_PI;
 
         theta = bTheta - aTheta;
 

@@ -25,7 +25,7 @@ public class PhysicsJoint : Entity
         if (base.init() != null)
         {
             z_ = 9;
-            objtag_ = (int)tag.OBJECT_JOINT_TAG;
+            objtag_ = (int)GameTag.TAG_JOINTS;
         }
         return this;
     }
@@ -55,7 +55,7 @@ public class PhysicsJoint : Entity
     // method definitions
     public int type()
     {
-        return (int)entity_enums.ET_JOINT;
+        return (int)GameTag.TAG_JOINTS;
     }
     public bool isPointInside(CGPoint p)
     {

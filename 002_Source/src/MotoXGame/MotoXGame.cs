@@ -244,7 +244,7 @@ public class MotoXGame : NSObject, GameProtocol
 		{
 			endMenu_ = EndMenuMP.node ();
 		}
-		@global.MANAGER.rootGameLayer ().addChild (endMenu_, 51);
+		@global.MANAGER.rootGameLayer ().addChild ((CCNode)endMenu_, 51);
 	}
 	
 	public void destroyEndMenu ()

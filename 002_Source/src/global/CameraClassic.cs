@@ -150,7 +150,7 @@ public class CameraClassic : Trigger, ICamera
 
     public override void update(float dt)
     {
-        if (@global.MANAGER.simulation() == SimulationType.SIMULATION_NO && cameraActive_)
+        if (@global.MANAGER.simulation() == SimulationState.SIMULATION_PLAY && cameraActive_)
         {
             CGPoint p = NSObject.ccpAdd(position_p, centerOffset_);
             gameScene_.setCameraPosition(p, true, dt);

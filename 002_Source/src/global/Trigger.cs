@@ -1,3 +1,4 @@
+using System;
 public class Trigger : Entity, MountableObject, IPhysicsEntity
 {
     protected bool isEnabled_;
@@ -803,7 +804,7 @@ public class Trigger : Entity, MountableObject, IPhysicsEntity
 
                     pendingAction_ = false;
                 }
-                else if (soundType_ == TriggerSoundType.TSOUNDTYPE_AMBIENCE)
+                else if (soundType_ == TriggerSoundType.TSOUNDTYPE_DISTANCE)
                 {
 
                     if (!soundInstance_.isValid())

@@ -569,6 +569,11 @@ public class LevelSelectionMenu : MenuLayer, ButtonDelegate, CCStandardTouchDele
 		showTopBar();
 	}
 	
+	public void requestPopupClosed()
+	{
+		_popup = null;
+	}
+	
 	public void setLevelDetail(LevelDetail lvlDetail)
 	{
 		if (canTouch())

@@ -479,12 +479,12 @@ public class NSObject : id
 	static CultureInfo culture;
 	public static string CurrentLanguage;
 	public static string CurrentCultureName;
-	static ResourceManager resourceMan;
+	static System.Resources.ResourceManager resourceMan;
 	static readonly Dictionary<string, string> stringOverrides = new Dictionary<string, string>();
 	
 	public static void LoadLocalizedResources(string resourcesName, Assembly assembly)
 	{
-		resourceMan = new ResourceManager(resourcesName, assembly);
+		resourceMan = new System.Resources.ResourceManager(resourcesName, assembly);
 	}
 	
 	public static void SetStringOverride(string text, string overrideText)
@@ -668,4 +668,18 @@ public class NSObject : id
 		GL.Vertex3(quad.tl.vertices.x, quad.tl.vertices.y, quad.tl.vertices.z);
 		GL.End();
 	}
+}
+
+public enum NSSearchPathDirectory
+{
+	NSDocumentDirectory = 9,
+	NSCachesDirectory = 13,
+	DocumentDirectory = NSDocumentDirectory,
+	CachesDirectory = NSCachesDirectory,
+}
+
+public enum NSSearchPathDomainMask
+{
+	NSUserDomainMask = 1,
+	User = NSUserDomainMask,
 }

@@ -1,6 +1,6 @@
 using Microsoft.Xna.Framework;
 
-public static class CocosExtensions {
+public static partial class CocosExtensions {
 	public static Vector2 ToVector2 (this CGPoint p) {
 		return new Vector2 (p.x, p.y);
 	}

@@ -377,3 +377,7 @@ public class NSInvocation : NSObject
 	List<object> args = new List<object>();
 	#endregion privateVars
 }
+
+public class Ivar {
+	public FieldInfo Field;
+}

@@ -4,12 +4,12 @@ public class ShaderTest : MonoBehaviour
 {
 	static Texture texture;
 	
-	Mesh mesh;
+	UnityEngine.Mesh mesh;
 	Material lineMaterial;
 	
 	void Start () {
 		texture = Resources.Load("ccc") as Texture;
-		mesh = new Mesh();
+		mesh = new UnityEngine.Mesh();
 		Vector3[] verts = new Vector3[]{
 			new Vector3( -2, 0, 0 ),
 			new Vector3( -1, 0, 0 ),

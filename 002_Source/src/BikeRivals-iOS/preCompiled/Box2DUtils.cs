@@ -75,6 +75,11 @@ public static b2Vec2 transformPoint(b2Vec2 p, PhysicsObject @object)
 	return b2.b2Mul(t,p-c);
 }
 
+public static b2Vec2 applyTransformArbRot(b2Vec2 v, b2Transform xform)
+{
+	return b2.b2Mul(xform, v);
+}
+
 public static b2Vec2 getVectorFromAngle(float angle)
 {
 	b2Vec2 vector = new b2Vec2(  (float)StdC.cos( angle ),(float)StdC.sin( angle ) );

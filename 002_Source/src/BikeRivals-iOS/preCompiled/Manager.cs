@@ -85,6 +85,12 @@ public Config config() { return config_; }
 protected UIDeviceOrientation orientation_;
 public UIDeviceOrientation Orientation { get { return orientation(); } }
 public UIDeviceOrientation orientation() { return orientation_; }
+public void orientationChanged(NSNotification notification)
+{
+	UIDeviceOrientation orientation = UIDevice.currentDevice().orientation();
+	if(orientation == UIDeviceOrientation.UIDeviceOrientationLandscapeLeft || orientation == UIDeviceOrientation.UIDeviceOrientationLandscapeRight)
+		orientation_ = orientation;
+}
 
 
 
@@ -105,14 +111,14 @@ public virtual void initEngine( CCLayer topLayer)
 {
 	NSObject.glClearColor(0.0f, 0.0f, 0.0f, 1.0f);
 	SplineUtils.InitMatrix();
-	soundManager_ = new SoundManager().init();
+	soundManager_ = (SoundManager)new SoundManager().init();
 	
-	resourceManager_ = new ResourceManager().init();
+	resourceManager_ = (ResourceManager)new ResourceManager().init();
 	
-	physics_ = new Physics().init();
+	physics_ = (Physics)new Physics().init();
 	physics_.initPhysics();
 	
-	entityManager_ = new EntityManager().init();
+	entityManager_ = (EntityManager)new EntityManager().init();
 	
 	rootGameLayer_ = RootGameLayer.node();
 	topLayer.addChild(rootGameLayer_);
@@ -126,7 +132,7 @@ public virtual void initEngine( CCLayer topLayer)
 	
 	entityManager_.setGameScene(rootGameLayer_.GameScene);
 	
-	config_ = new Config().init();
+	config_ = (Config)new Config().init();
 	
 	motionManager_ = ObjectExtensions.init<CMMotionManager>(new CMMotionManager());
     motionManager_.AccelerometerUpdateInterval = 0.016666668f;

@@ -138,7 +138,7 @@ using CocosSharp;public class LevelDot : CCNode
         invocation.invoke();
         bool canSelect = false;
 		
-        invocation.getReturnValue(ref canSelect);
+        invocation.getReturnValue(out canSelect);
         
         if(_delegate != null && !_info.Locked)
         {

@@ -1,6 +1,4 @@
 using System;
-namespace MotoUnity
-{
 	using System;
 	public class RayCastClosestCallback : b2RayCastCallback
 	{
@@ -658,13 +656,13 @@ namespace MotoUnity
 					NSNotificationCenter.defaultCenter().postNotificationName("INC_TOTAL_STARS", NSNumber.numberWithInt(earnedStars), null);
 					switch (@global.GAMEDATA.currentPackID())
 					{
-					case PackID.PACKID_COLD:
+					case PackID.PACK_TRIALS:
 						NSNotificationCenter.defaultCenter().postNotificationName("PACK1_STARS", NSNumber.numberWithInt(earnedStars), null);
 						break;
-					case PackID.PACKID_TROPICAL:
+					case PackID.PACK_APOCALYPSE:
 						NSNotificationCenter.defaultCenter().postNotificationName("PACK2_STARS", NSNumber.numberWithInt(earnedStars), null);
 						break;
-					case PackID.PACKID_TEMPLE:
+					case PackID.PACK_NEONCITY:
 						NSNotificationCenter.defaultCenter().postNotificationName("PACK3_STARS", NSNumber.numberWithInt(earnedStars), null);
 						break;
 					}
@@ -784,6 +782,23 @@ namespace MotoUnity
 			}
 		}
 
+		const float BLAST_POWER = 4000f;
+
+		public void explodeAt(b2Vec2 position, float power, CCNode explosion)
+		{
+			explosionPending_ = true;
+			if (explosion != null)
+			{
+				explosion.setPosition(ccpMult(b2VectorToccp(position), @global.PTM_RATIO));
+				explosion.setVisible(true);
+				((CCBAnimationManager)explosion.UserObject).runAnimationsForSequenceNamed("runExplosion");
+			}
+			for (b2Body body = @global.MANAGER.physics().world().GetBodyList(); body != null; body = body.GetNext())
+			{
+				applyBlastImpulse(body, position, body.GetPosition(), power * BLAST_POWER);
+			}
+		}
+
 		private void applyBlastImpulse(b2Body body, b2Vec2 blastCenter, b2Vec2 applyPoint, float blastPower)
 		{
 			b2Vec2 direction = applyPoint - blastCenter;
@@ -823,4 +838,3 @@ namespace MotoUnity
 			return new CGPoint(v.X, v.Y);
 		}
 	}
-}

@@ -337,7 +337,7 @@ public class Camera : Entity, ICamera
 
 	public override void update(float dt)
 	{
-		if((int)(global.MANAGER.simulation()) == (int)(EntityState.SIM_RUNNING)) followBody(dt, true);
+		if((int)(global.MANAGER.simulation()) == (int)(SimulationState.SIMULATION_PLAY)) followBody(dt, true);
 		base.update(dt);
 	}
 	

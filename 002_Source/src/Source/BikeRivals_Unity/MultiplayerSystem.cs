@@ -11,7 +11,7 @@ public class MultiplayerSystem
 	public int myTurnChallengeCount() { return 0; }
 	public int theirTurnChallengeCount() { return 0; }
 
-	public void setPendingChallenge(Challenge challenge) {}
+	public void setPendingChallenge(Challenge challenge) { PendingChallenge = challenge; }
 	public void playChallenge(Challenge challenge) {}
 	public void addDeletingChallenge(Challenge challenge) {}
 	public bool removeChallengeTheirTurn(Challenge challenge) { return true; }
@@ -30,7 +30,7 @@ public class MultiplayerSystem
 	public void updateIndexes() {}
 	public void facebookLogout() {}
 
-	internal Challenge pendingChallenge() { return null; }
+	internal Challenge pendingChallenge() { return PendingChallenge; }
 	internal void syncChallenges() {}
 	internal bool consumeRetry() { return true; }
 	internal int retryCount() { return 1; }

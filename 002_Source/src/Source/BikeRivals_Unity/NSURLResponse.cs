@@ -5,4 +5,10 @@ public class NSURLResponse
 
 public class NSHTTPURLResponse : NSURLResponse
 {
+	protected int statusCode_;
+
+	public int statusCode()
+	{
+		return statusCode_;
+	}
 }

@@ -17,6 +17,7 @@ public enum AsyncState
 
 public enum BikeId
 {
+	BIKE_NONE = -1,
 	BIKE_MAIN = 0,
 	BIKE_PIZZA = 2,
 	BIKE_POCKET,
@@ -170,6 +171,8 @@ public enum GameMode
 	MODE_SP,
 	MODE_MP_GHOST,
 	MODE_MP_TOURNAMENT,
+	GM_SINGLEPLAYER = MODE_SP,
+	GAMEMODE_SINGLE = MODE_SP,
 }
 
 public enum GameState
@@ -177,6 +180,7 @@ public enum GameState
 	GAMESTATE_RUNNING,
 	GAMESTATE_LOST,
 	GAMESTATE_WIN,
+	GAMESTATE_PLAYING = GAMESTATE_RUNNING,
 }
 
 public enum GameSubTag
@@ -226,6 +230,7 @@ public enum MPState
 	MPSTATE_WAITING,
 	MPSTATE_LOST,
 	MPSTATE_WON,
+	MPSTATE_READY = MPSTATE_WAITING,
 }
 
 public enum MPTurn
@@ -275,6 +280,7 @@ public enum ScrollerType
 	SCROLLER_CHALLENGES,
 	SCROLLER_NEWGAME,
 	SCROLLER_SELECTFRIEND,
+	SCROLLER_CHALLENGE = SCROLLER_CHALLENGES,
 }
 
 public enum ShapeType
@@ -334,6 +340,8 @@ public enum eDeviceID
 	DEVICE_IPHONERETINA,
 	DEVICE_IPHONERETINA4,
 	DEVICE_IPHONE,
+	DEVICE_IPADRETINA,
+	DEVICE_IPHONERETINA5,
 }
 
 public enum eFileType
@@ -356,3 +364,10 @@ public enum positions
 	pBottomRight,
 	pBottomLeft,
 }
+
+// Tag names the bikes and items use for the game's entity tags (GameTag; 7 is ice, a deadly ground)
+public static class Tags { public const int TAG_GROUND = (int)GameTag.TAG_COLLIDER, TAG_BREAK = (int)GameTag.TAG_COLLIDERNOKILL, TAG_FOURWHEEL = 7; }
+public static class PhysicsType { public const int PHYSICS_STATIC = (int)GameTag.TAG_COLLIDERNOKILL, PHYSICS_GROUND = (int)GameTag.TAG_COLLIDER, PHYSICS_WATER = (int)GameTag.TAG_WATER, PHYSICS_ICE = 7; }
+public enum EntityTags { GROUND_TEST = (int)GameTag.TAG_COLLIDERNOKILL, GROUND = (int)GameTag.TAG_COLLIDER, WATER = (int)GameTag.TAG_WATER, SWAMP = 7 }
+public enum BodyUserData { playerPartEntity = (int)GameTag.TAG_CHARACTER, levelEndTriggerEntity = (int)GameTag.TAG_TRIGGER, collisionTriggerEntity = (int)GameTag.TAG_TRIGGER, barrelEntity = 8 }
+public enum PlayerPartEntities { backWheel = (int)GameSubTag.SUBTAG_WHEELBACK, frontWheel = (int)GameSubTag.SUBTAG_WHEELFRONT }

@@ -85,7 +85,7 @@ public class Device : NSObject {
 
 
 	public static float positionMultiplier() {
-		if ( @global.UI_USER_INTERFACE_IDIOM() == UIUserInterfaceIdiom.Pad ) {
+		if ( @global.UI_USER_INTERFACE_IDIOM() == UIUserInterfaceIdiom.UIUserInterfaceIdiomPad ) {
 			if ( !Device.isRetinaEnabled() ) {
 				return 2.0f;
 			}

@@ -259,8 +259,8 @@ public class VRope : NSObject {
 
 
 	public void destroyRope() {
-		NSObject.free( ref this.ropeMesh_ );
-		NSObject.free( ref this.ropeTexCoords_ );
+		global.free( ref this.ropeMesh_ );
+		global.free( ref this.ropeTexCoords_ );
 
 		if ( this.vPoints_ != null ) {
 			this.vPoints_.removeAllObjects();

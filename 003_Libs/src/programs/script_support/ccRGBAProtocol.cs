@@ -30,4 +30,6 @@ public interface CCRGBAProtocol
 
 	byte displayedOpacity();
 	ccColor3B displayedColor();
+	void updateDisplayedOpacity(byte parentOpacity);
+	void updateDisplayedColor(ccColor3B parentColor);
 }

@@ -243,7 +243,7 @@ public class HoverBike:Bike {
 
         tiltPoseValue_ = -data.Acceleration.y;
 
-        if (@global.MANAGER.orientation() == UIDeviceOrientation.Landscape2)
+        if (@global.MANAGER.orientation() == UIDeviceOrientation.UIDeviceOrientationLandscapeLeft)
         {
             tiltPoseValue_ = -tiltPoseValue_;
         }

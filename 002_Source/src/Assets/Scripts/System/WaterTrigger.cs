@@ -197,7 +197,7 @@ public class WaterTrigger : Trigger
                     this.underwaterTime_ += dt;
                     if (this.underwaterTime_ < 5)
                     {
-                        this.waves_.addBubble(Entity.b2VectorToccp(body.GetPosition()));
+                        this.waves_.addBubble(global::Entity.b2VectorToccp(body.GetPosition()));
                     }
                }
             }
@@ -219,7 +219,7 @@ public class WaterTrigger : Trigger
     public void updateDrawOffset()
     {
         float up;
-        if (shape_ == EntityShape.SHAPE_CIRCLE)
+        if (shape_ == TriggerShape.TSHAPE_CIRCLE)
         {
             up = this.radius_;
         }

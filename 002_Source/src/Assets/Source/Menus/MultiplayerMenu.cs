@@ -1,3 +1,4 @@
+using StdCApi = @global;
 public class MultiplayerMenu : MenuLayer
     , UIAlertViewDelegate
 {
@@ -154,9 +155,9 @@ public class MultiplayerMenu : MenuLayer
         this.loadingScreen_ = LoadingScreen.node();
         this.delegate_.addChild(this.loadingScreen_, 10);
         this.loadingScreen_.LoadScreenDisplayedHandler = new global::System.Action(() => {
-                    _ = GameManager.sharedGameManager().multiplayerSystem().refillRetry();
+                    GameManager.sharedGameManager().multiplayerSystem().refillRetry();
                     GameData.sharedGameData().consumeBar();
-                    _ = this.delegate_.unloadMultiplayerMenu();
+                    this.delegate_.unloadMultiplayerMenu();
                     GameManager.sharedGameManager().loadGame(this);
                 });
         this.loadingScreen_.displayLoadingScreen();
@@ -237,7 +238,7 @@ public class MultiplayerMenu : MenuLayer
             return;
         }
         Challenge challenge = target;
-        if ((challenge.Turn) == Turn.TURN_RETAIN)
+        if ((challenge.Turn) == MPTurn.MPTURN_MYTURN)
         {
             StdCApi.CCLOG("Playing challenge with id %@", new object[] { challenge._id});
             GameManager.sharedGameManager().setGameMode(GameMode.MODE_MP_GHOST);
@@ -297,9 +298,9 @@ public class MultiplayerMenu : MenuLayer
             return;
         }
         Challenge challenge = target;
-        if (challenge.State == ChallengeState.CHALLENGE_ACTIVE)
+        if (challenge.State == MPState.MPSTATE_WAITING)
         {
-            if (challenge.Turn == Turn.TURN_RETAIN)
+            if (challenge.Turn == MPTurn.MPTURN_MYTURN)
             {
                 StdCApi.CCLOG("Playing challenge with id %@", new object[] { challenge._id});
                 GameManager.sharedGameManager().setGameMode(GameMode.MODE_MP_GHOST);

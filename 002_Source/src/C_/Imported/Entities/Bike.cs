@@ -1,13 +1,9 @@
-using CCTouch = cocos2d.CCTouch;
-using CCTouchDelegate = cocos2d.CCTouchDelegate;
-using CCTouchDelegateProtocol = cocos2d.CCTouchDelegateProtocol;
-using CCTouchDispatcher = cocos2d.CCTouchDispatcher;
-using CCSize = cocos2d.CCSize;
-using CCPoint = cocos2d.CCPoint;
-using CCColor3B = cocos2d.CCColor3B;
-using CCNode = cocos2d.CCNode;
-using CCSprite = cocos2d.CCSprite;
-using CCPositionType = cocos2d.CCPositionType;
+using CCTouch = UITouch;
+using CCTouchDelegate = CCStandardTouchDelegate;
+using CCTouchDelegateProtocol = CCStandardTouchDelegate;
+using CCSize = CGSize;
+using CCPoint = CGPoint;
+using CCColor3B = ccColor3B;
 
 public class Bike : PhysicsEntity
 {

@@ -1,5 +1,3 @@
-namespace MotoUnity
-{
 	public class BestTimeAnimation : CCLayer
 	{
 		protected CCLabelTTF bestTimeTextLabel_;
@@ -78,4 +76,3 @@ namespace MotoUnity
 			return (BestTimeAnimation)((NSObject)new BestTimeAnimation()).init();
 		}
 	}
-}

@@ -118,7 +118,7 @@ public class JointAnchor : Entity
     {
 		boundary_ = @global.CGSquareMake(position, position);
 		
-		if((int)@global.MANAGER.simulation() == (int)EntityState.SIM_RUNNING && !pObject_.@static())
+		if((int)@global.MANAGER.simulation() == (int)SimulationState.SIMULATION_PLAY && !pObject_.@static())
         {return;}
         
         position_p = position;

@@ -304,6 +304,7 @@ public class SpriteGhost : Entity
 			}
 			/// Step has already recorded
 			
+			{
 			NSArray frame = (NSArray)framesPtr_.objectAtIndex((int)numRecFrs);
 			
 			CGPoint fromPos = new CGPoint(frame.objectAtIndex(0).floatValue(), frame.objectAtIndex(1).floatValue());
@@ -311,6 +312,7 @@ public class SpriteGhost : Entity
 			
 			sprite_.setPosition(ccpMult(fromPos, 10.0f)); /// scale by 10.0f
 			sprite_.setRotation(fromAngle);
+			}
 		}
 	}
 	

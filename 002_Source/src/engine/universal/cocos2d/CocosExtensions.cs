@@ -14,10 +14,10 @@ public class ccTexParams
 	}
 }
 
-public static class CocosExtensions
+public static partial class CocosExtensions
 {
     public static void setTexParameters(this CCTexture2D a, ref ccTexParams b) { }
-	public static void setZOrder(this CCNode a, int b) { }
+	public static void setZOrder(this CCNode a, int b) { if (a._parent != null) a._parent.reorderChild(a, b); else a.zOrder_ = b; }
     
 	public static void setAlignment(this CCLabelBMFont a, UITextAlignment b) {}
 	
@@ -38,6 +38,7 @@ public static class CocosExtensions
 
 	public static void setTimeScale(this CCScheduler a, float b)
 	{
+		a.timeScale_ = b;
 	}
 	
 	// CCNode
@@ -65,6 +66,7 @@ public static class CocosExtensions
 	
 	public static void addTargetedDelegate(this CCTouchDispatcher a, CCTouchOneByOneDelegate b, int c, bool d)
 	{
+		a._addHandler(b, c, d, true);
 	}
 	
 	// CCFileUtils

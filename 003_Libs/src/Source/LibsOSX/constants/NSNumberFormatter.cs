@@ -28,3 +28,7 @@ public class NSNumberFormatter
 		return string.Format ("{0:N0}", number.intValue ());
 	}
 }
+
+public enum NSNumberFormatterStyle {
+	NSNumberFormatterDecimalStyle = 1,
+}

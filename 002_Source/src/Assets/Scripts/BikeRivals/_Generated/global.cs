@@ -451,6 +451,9 @@ public static class global {
     public static void CC_DIRECTOR_END() {
         ccMacros.CC_DIRECTOR_END();
     }
+    public static string cocos2dVersion() {
+        return "cocos2d v2.1 (headless stand-in)";
+    }
     public static void SAFE_RELEASE<T>(ref T a) where T : class {
         a = null;
     }

@@ -295,7 +295,7 @@ public class Moto: BikeCommon1
     public override void rewind(int steps)
     {
         this.dead_ = false;
-        this.setMotoDensity(BikeInputInterface.NITRO_CONSUME_RATE);
+        this.setMotoDensity(Bike.NITRO_CONSUME_RATE);
         this.updateMotoDamper();
         base.rewind(steps);
     }

@@ -315,7 +315,7 @@ public class MotoPizza: BikeCommon1
     public override void rewind(int steps)
     {
         this.dead_ = false;
-        this.setMotoDensity(BikeInputInterface.NITRO_CONSUME_RATE);
+        this.setMotoDensity(Bike.NITRO_CONSUME_RATE);
         this.updateMotoDamper();
         base.rewind(steps);
     }

@@ -28,3 +28,7 @@ public class Everyplay
 		return new Capture();
 	}
 }
+
+public interface EveryplayDelegate
+{
+}

@@ -1,5 +1,7 @@
 namespace FMOD.Studio
 {
+	public static class STOP_MODE { public const int ALLOWFADEOUT = 0; }
+
 	public class EventInstance
 	{
 		internal EventInstance ()

@@ -34,3 +34,7 @@ public class Postman
     }
     
 }
+
+public interface PostmanDelegate
+{
+}

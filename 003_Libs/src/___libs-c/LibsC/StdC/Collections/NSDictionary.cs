@@ -196,3 +196,11 @@ internal class _DictionaryDebugView {
 		}
 	}
 }
+
+public interface IArrayDebugValues {
+	object[] __DebugProxyValues { get; }
+}
+
+public interface IDictionaryDebugValues {
+	KeyValuePair<object, object>[] __DebugProxyValues { get; }
+}

@@ -125,3 +125,6 @@ public class NSData : NSObject, NSCopying {
 		return r;
 	}
 }
+
+public enum NSDataReadingOptions {
+}

@@ -77,3 +77,22 @@ public static class NSKeyedUnarchiver {
 		return r;
 	}
 }
+
+public interface NSCoding {
+	void encodeWithCoder(NSCoder coder);
+	object initWithCoder(NSCoder coder);
+}
+
+public interface NSCoder {
+	void encodeBool(bool value, string name);
+	void encodeInt(int value, string name);
+	void encodeFloat(float value, string name);
+	void encodeDouble(double value, string name);
+	void encodeObject(object value, string name);
+	bool containsValueForKey(string name);
+	bool decodeBoolForKey(string name);
+	int decodeIntForKey(string name);
+	float decodeFloatForKey(string name);
+	double decodeDoubleForKey(string name);
+	object decodeObjectForKey(string name);
+}

@@ -271,3 +271,18 @@ public static class NSString {
 		return format;
 	}
 }
+
+public enum NSStringEncoding {
+	NSUTF8StringEncoding = 4,
+}
+
+public enum NSSearchOptions {
+	NSLiteralSearch = 2,
+	NSNumericSearch = 64,
+}
+
+public enum NSComparisonResult {
+	NSOrderedAscending = -1,
+	NSOrderedSame,
+	NSOrderedDescending,
+}

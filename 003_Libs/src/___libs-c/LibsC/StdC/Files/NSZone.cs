@@ -52,3 +52,7 @@ public static class ObjectExtensions {
 
 	public static bool isEqual(this object o, object other) { return o.Equals(other); }
 }
+
+public interface NSCopying {
+	object copyWithZone(NSZone zone);
+}

@@ -69,6 +69,12 @@ namespace Microsoft.Xna.Framework
 		public bool IsActive = true;
 		public void Exit () {}
 	}
+	public class GameComponent {
+		public GameComponent (Game game) {
+		}
+		public virtual void Update (GameTime gameTime) {
+		}
+	}
 }
 
 namespace Microsoft.Xna.Framework.Graphics
@@ -93,9 +99,20 @@ namespace Microsoft.Xna.Framework.Content {
 }
 
 namespace Microsoft.Xna.Framework.Input {
+	public enum Keys {
+		Up = UnityEngine.KeyCode.UpArrow,
+		Down = UnityEngine.KeyCode.DownArrow,
+		Left = UnityEngine.KeyCode.LeftArrow,
+		Right = UnityEngine.KeyCode.RightArrow,
+		W = UnityEngine.KeyCode.W,
+		A = UnityEngine.KeyCode.A,
+		S = UnityEngine.KeyCode.S,
+		D = UnityEngine.KeyCode.D,
+		Space = UnityEngine.KeyCode.Space,
+	}
 	public struct KeyboardState {
 		public bool IsKeyDown (Keys key) {
-            return UnityEngine.Input.GetKey(key);
+            return UnityEngine.Input.GetKey((UnityEngine.KeyCode)key);
 		}
 	}
 	public class Keyboard {

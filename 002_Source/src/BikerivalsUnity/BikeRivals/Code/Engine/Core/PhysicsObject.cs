@@ -756,8 +756,8 @@ public class PhysicsObject : Entity, NSCopying, IPhysicsEntity {
     public void setSpritePose(CGPoint pos, CGPoint refPos, float angle) {
         CGPoint r = NSObject.ccpSub(new CGPoint(0, 0), refPos);
         CGPoint rprima;
-        rprima.x = (float)(r.x * global.cos(-angle) - r.y * global.sin(-angle));
-        rprima.y = (float)(r.y * global.cos(-angle) + r.x * global.sin(-angle));
+        rprima.x = (float)(r.x * StdC.cos(-angle) - r.y * StdC.sin(-angle));
+        rprima.y = (float)(r.y * StdC.cos(-angle) + r.x * StdC.sin(-angle));
 
         CGPoint posFinal = NSObject.ccpAdd(pos, rprima);
         posFinal = NSObject.ccpMult(posFinal, 10f);
@@ -803,7 +803,7 @@ public class PhysicsObject : Entity, NSCopying, IPhysicsEntity {
             }
             if (limitRotation_) {
                 if (currentAngularVel > 20f || currentAngularVel < -20f) {
-                    currentAngularVel = global.clampf(currentAngularVel, -20, 20);
+                    currentAngularVel = StdC.clampf(currentAngularVel, -20, 20);
                     body_.SetAngularVelocity(currentAngularVel);
                 }
             }
@@ -1044,11 +1044,11 @@ public class PhysicsObject : Entity, NSCopying, IPhysicsEntity {
     public void createCircle() {
         ctrlVertexes_.removeAllObjects();
 
-        float radStep = Mathf.PI * 360 / 180 / 32;
+        float radStep = UnityEngine.Mathf.PI * 360 / 180 / 32;
         float rad = 0;
         b2Vec2 center = Entity.ccpTob2Vector(position_p);
         for (int i = 0; i < 32; i++) {
-            b2Vec2 p = center + radius_ * new b2Vec2(global.cosf(rad), global.sinf(rad));
+            b2Vec2 p = center + radius_ * new b2Vec2(StdC.cosf(rad), StdC.sinf(rad));
             Vertex v = (Vertex)Vertex.VertexAt(new CGPoint(p.X, p.Y));
             ctrlVertexes_.addObject(v);
             rad += radStep;
@@ -1506,7 +1506,7 @@ public class PhysicsObject : Entity, NSCopying, IPhysicsEntity {
 
         b2Vec2 nextPos = Box2DUtils.mirrorPoint(pos, Entity.ccpTob2Vector(axis), Entity.ccpTob2Vector(center));
         float angle = body_.GetAngle();
-        float normalAngle = Box2DUtils.getAngleFromVector(Entity.ccpTob2Vector(axis)) + MathUtils.M_PI_2;
+        float normalAngle = Box2DUtils.getAngleFromVector(Entity.ccpTob2Vector(axis)) + global.M_PI_2;
         float angleDif = angle - normalAngle;
         float newAngle = angle - angleDif * 2f;
         body_.SetTransform(nextPos, newAngle);

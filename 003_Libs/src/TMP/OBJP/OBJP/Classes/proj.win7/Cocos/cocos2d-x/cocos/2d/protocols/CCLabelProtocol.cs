@@ -8,4 +8,5 @@ public interface CCLabelProtocol {
 	String @string();
 	//getter, setter
 	String String { get; set; }
+	void setColor(ccColor3B color);
 }
