@@ -8,12 +8,12 @@
 //                 CCLabelBMFont, CCMenu, CCMenuItemImage, CCLayerColor...). Default CCNode.
 //   "properties"  dictionary name -> value, set like key-value coding: the setter set<Name>(value), else the
 //                 property <Name>, else the field <name>. Values: number, boolean, string; [x, y] for a CGPoint,
-//                 [w, h] for a CGSize, [r, g, b] for a ccColor3B; a string for a CCSpriteFrame (a name in the
-//                 sprite frame cache, else an image file), a CCTexture2D (image file) or a CCNode (a sprite of that
-//                 frame). E.g. position [240, 160], anchorPoint [0.5, 0.5], scale 2, rotation 90, visible false,
-//                 tag 3, opacity 0, color [255, 0, 0], displayFrame "play.png", string "Hi". "position" is
-//                 multiplied by the position multiplier. Applied in the file's key order (plistlib sorts the keys
-//                 unless sort_keys=False).
+//                 [w, h] for a CGSize, [r, g, b] for a ccColor3B; a string for a CCSpriteFrame (by name from the
+//                 sprite frame cache, which falls back to the image file of that name), a CCTexture2D (image file) or
+//                 a CCNode (a sprite of that frame). E.g. position [240, 160], anchorPoint [0.5, 0.5], scale 2,
+//                 rotation 90, visible false, tag 3, opacity 0, color [255, 0, 0], displayFrame "play.png",
+//                 string "Hi", normalImage "btn.png". "position" is multiplied by the position multiplier.
+//                 Applied in the file's key order (plistlib sorts the keys unless sort_keys=False).
 //   "memberVarAssignmentName"  the node is stored in this field (public or not, base classes too; else a property)
 //   "memberVarAssignmentType"  of the "root" (the document's root node; default) or the "owner" (the object
 //                 passed to nodeGraphFromFile/Data; nothing is stored when there is none)
@@ -198,26 +198,16 @@ public class CCBReader : NSObject
 		else if (t == typeof(ccColor3B) && a != null)
 			result = new ccColor3B((byte)Number(a.objectAtIndex(0)), (byte)Number(a.objectAtIndex(1)), (byte)Number(a.objectAtIndex(2)));
 		else if (t == typeof(CCSpriteFrame) && s != null)
-			result = Frame(s);
+			result = CCSpriteFrameCache.sharedSpriteFrameCache().spriteFrameByName(s);
 		else if (t == typeof(CCTexture2D) && s != null)
 			result = CCTextureCache.sharedTextureCache().addImage(s);
 		else if (typeof(CCNode).IsAssignableFrom(t) && t.IsAssignableFrom(typeof(CCSprite)) && s != null)
-			result = CCSprite.spriteWithSpriteFrame((CCSpriteFrame)Frame(s));
+			result = CCSprite.spriteWithSpriteFrame(CCSpriteFrameCache.sharedSpriteFrameCache().spriteFrameByName(s));
 		else if (t.IsEnum && (value is long || value is int))
 			result = Enum.ToObject(t, value);
 		else if (t.IsPrimitive && (value is long || value is int || value is float || value is double || value is bool))
 			result = System.Convert.ChangeType(value, t, CultureInfo.InvariantCulture);
 		return result != null;
-	}
-
-	// a frame of the sprite frame cache, else the whole image of that file
-	static object Frame(string name)
-	{
-		var frame = CCSpriteFrameCache.sharedSpriteFrameCache().spriteFrameByName(name);
-		if (frame != null)
-			return frame;
-		CCTexture2D texture = CCTextureCache.sharedTextureCache().addImage(name);
-		return CCSpriteFrame.frameWithTexture(texture, new CGRect(0, 0, texture.ContentSize.width, texture.ContentSize.height));
 	}
 }
 

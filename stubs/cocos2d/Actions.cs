@@ -52,7 +52,7 @@ public class CCFiniteTimeAction : CCAction
 
 public class CCActionInterval : CCFiniteTimeAction
 {
-	protected float elapsed_;
+	protected internal float elapsed_;
 	protected bool firstTick_;
 
 	protected CCActionInterval initWithDuration(float duration)
@@ -192,8 +192,11 @@ public class CCRepeatForever : CCAction
 	{
 		inner_.step(dt);
 		if (inner_.isDone()) {
+			float over = inner_.elapsed_ - inner_.duration();
 			inner_.stop();
 			inner_.startWithTarget(target_);
+			inner_.step(0);
+			inner_.step(over);
 		}
 	}
 

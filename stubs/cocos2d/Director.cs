@@ -36,8 +36,6 @@ public class CCDirector : UIViewController
 			CCNode._print(shared_.runningScene_, 0, w);
 	}
 
-	public CCScene runningScene() { return runningScene_; }
-
 	public void runWithScene(CCScene scene)
 	{
 		nextScene_ = scene;

@@ -96,6 +96,13 @@ public class CCMenu : CCLayer
 			selectedItem_.unselected();
 		selectedItem_ = null;
 	}
+
+	// leaving the stage drops the touch being tracked
+	public override void onExit()
+	{
+		ccTouchCancelled(null, null);
+		base.onExit();
+	}
 }
 
 // Activating calls target.selector, with the item as argument when the method takes one.
@@ -205,7 +212,6 @@ public class CCMenuItemSprite : CCMenuItem, CCRGBAProtocol
 	}
 	public void setSelectedImage(CCNode image) { selectedImage_ = replaceImage(selectedImage_, image); updateImagesVisibility(); }
 	public void setDisabledImage(CCNode image) { disabledImage_ = replaceImage(disabledImage_, image); updateImagesVisibility(); }
-	public CCNode normalImage() { return normalImage_; }
 
 	void updateImagesVisibility()
 	{

@@ -57,9 +57,6 @@ public class CCNode : NSObject
 	public CGPoint AnchorPoint { get { return anchorPoint(); } set { setAnchorPoint(value); } }
 	public CGPoint anchorPointInPoints() { return new CGPoint(contentSize_.width * anchorPoint_.x, contentSize_.height * anchorPoint_.y); }
 
-	public bool ignoreAnchorPointForPosition() { return ignoreAnchorPointForPosition_; }
-	public void setIgnoreAnchorPointForPosition(bool ignore) { ignoreAnchorPointForPosition_ = ignore; }
-
 	public int tag() { return tag_; }
 	public void setTag(int tag) { tag_ = tag; }
 	public int Tag { get { return tag(); } set { setTag(value); } }
@@ -73,7 +70,6 @@ public class CCNode : NSObject
 	public CCNode Parent { get { return parent(); } }
 	public NSMutableArray<CCNode> children() { return _children; }
 	public NSMutableArray<CCNode> Children { get { return children(); } }
-	public bool isRunning() { return isRunning_; }
 
 	public CCCamera camera() { return camera_ ?? (camera_ = new CCCamera()); }
 
@@ -138,8 +134,6 @@ public class CCNode : NSObject
 			child.cleanup();
 	}
 
-	public void removeChildByTag(int tag, bool cleanup) { removeChild(getChildByTag(tag), cleanup); }
-
 	public virtual void removeAllChildrenWithCleanup(bool cleanup)
 	{
 		foreach (CCNode child in _children.items.ToArray())
@@ -193,7 +187,6 @@ public class CCNode : NSObject
 	public void schedule(SEL selector, float interval) { CCScheduler.sharedScheduler().scheduleSelector(selector, this, interval); }
 	public void unschedule(SEL selector) { CCScheduler.sharedScheduler().unscheduleSelector(selector, this); }
 	public void scheduleUpdate() { CCScheduler.sharedScheduler().scheduleUpdateForTarget(this); }
-	public void unscheduleUpdate() { CCScheduler.sharedScheduler().unscheduleUpdateForTarget(this); }
 	public void unscheduleAllSelectors() { CCScheduler.sharedScheduler().unscheduleAllForTarget(this); }
 
 	public CCAction runAction(CCAction action) { CCActionManager.shared.addAction(action, this); return action; }
@@ -222,22 +215,6 @@ public class CCNode : NSObject
 
 	public CGPoint convertToNodeSpace(CGPoint worldPoint) { return CGPointApplyAffineTransform(worldPoint, CGAffineTransformInvert(nodeToWorldTransform())); }
 	public CGPoint convertToWorldSpace(CGPoint nodePoint) { return CGPointApplyAffineTransform(nodePoint, nodeToWorldTransform()); }
-
-	public CGPoint convertTouchToNodeSpace(UITouch touch)
-	{
-		return convertToNodeSpace(CCDirector.sharedDirector().convertToGL(touch.locationInView(touch.view())));
-	}
-
-	// the content rectangle in the parent's space (axis-aligned around the transformed corners)
-	public CGRect boundingBox()
-	{
-		CGAffineTransform t = nodeToParentTransform();
-		float w = contentSize_.width, h = contentSize_.height;
-		CGPoint[] q = { CGPointApplyAffineTransform(new CGPoint(0, 0), t), CGPointApplyAffineTransform(new CGPoint(w, 0), t),
-			CGPointApplyAffineTransform(new CGPoint(0, h), t), CGPointApplyAffineTransform(new CGPoint(w, h), t) };
-		float x0 = q.Min(p => p.x), y0 = q.Min(p => p.y);
-		return new CGRect(x0, y0, q.Max(p => p.x) - x0, q.Max(p => p.y) - y0);
-	}
 
 	// ---- drawing through the port's GL emulation
 
