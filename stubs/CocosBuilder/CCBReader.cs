@@ -25,7 +25,8 @@
 //                 CCBAnimationManager (node.UserObject); a sequence changes nothing on the nodes: it runs for its
 //                 duration on the scheduler, then calls completedAnimationSequenceNamed on the manager's delegate.
 // After a node's properties, member variable and children are set, its didLoadFromCCB is called when it has one
-// (so a root's comes last, when every node it binds is set); then the root's autoplay sequence runs.
+// (so a root's comes last, when every node it binds is set, and its CCBAnimationManager is already in its UserObject);
+// then the root's autoplay sequence runs.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -35,6 +36,7 @@ public class CCBReader : NSObject
 {
 	object owner_;
 	CCNode root_;
+	CCBAnimationManager manager_;
 
 	public static void setPositionMultiplier(float multiplier)
 	{
@@ -58,9 +60,7 @@ public class CCBReader : NSObject
 		NSDictionary tree = (NSDictionary)NSPropertyListReader_binary1.propertyListFromData(data);
 		CCBReader reader = new CCBReader();
 		reader.owner_ = owner;
-		CCNode root = reader.readNode(tree);
-
-		CCBAnimationManager manager = (CCBAnimationManager)new CCBAnimationManager().init();
+		CCBAnimationManager manager = reader.manager_ = (CCBAnimationManager)new CCBAnimationManager().init();
 		string autoplay = null;
 		NSArray sequences = (NSArray)tree.objectForKey("sequences");
 		if (sequences != null)
@@ -71,7 +71,7 @@ public class CCBReader : NSObject
 				if (sequence.objectForKey("autoplay") != null && System.Convert.ToBoolean(Raw(sequence.objectForKey("autoplay"))))
 					autoplay = name;
 			}
-		root.UserObject = manager;
+		CCNode root = reader.readNode(tree);
 		if (autoplay != null)
 			manager.runAnimationsForSequenceNamed(autoplay);
 		return root;
@@ -89,7 +89,7 @@ public class CCBReader : NSObject
 			node = (CCNode)((NSObject)Activator.CreateInstance(type, true)).init();
 		}
 		if (root_ == null)
-			root_ = node;
+			(root_ = node).UserObject = manager_; // set before the didLoadFromCCBs, which run its sequences
 
 		NSDictionary properties = (NSDictionary)d.objectForKey("properties");
 		if (properties != null)

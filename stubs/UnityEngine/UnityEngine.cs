@@ -197,6 +197,11 @@ namespace UnityEngine
 		static int BigEndian(byte[] d, int i) { return d[i] << 24 | d[i + 1] << 16 | d[i + 2] << 8 | d[i + 3]; }
 	}
 
+	// The player's own files (the port's "isostore:" Documents): ./Documents, or the folder in env BIKERIVALS_DOCUMENTS.
+	public static class Application {
+		public static string persistentDataPath { get { return Path.GetFullPath(Environment.GetEnvironmentVariable("BIKERIVALS_DOCUMENTS") ?? "Documents"); } }
+	}
+
 	// Kept in a text file, a line per key: key TAB kind (i/f/s) TAB value, %-escaped.
 	public static class PlayerPrefs {
 		static Dictionary<string, object> prefs;

@@ -433,7 +433,7 @@ public class GameData
 
     public void setData(NSMutableDictionary saveData)
     {
-        int next = 1;
+        int next = 0;
         this.packList_ = new NSMutableArray().init();
         NSMutableArray store = (NSMutableArray)saveData.objectForKey("packs");
         if (null != store)

@@ -275,6 +275,7 @@ public class MainLayer : CCLayer,MainLayerDelegate  {
     }
     
     public void nextLevel(NSNotification notification) {
+        currentLevel_ = GAMEDATA.currentLevelID();
         MANAGER.stopSimulation();
         GAMEMANAGER.clearLevel();
         

@@ -91,4 +91,9 @@ public class NSArray : NSArray<object>
 			return null;
 		}
 	}
+
+	public bool writeToFile( string path, bool atomically )
+	{
+		return NSFileManager.defaultManager().createFileAtPath(path, NSPropertyListWriter_binary1.dataFromPropertyList(this), null);
+	}
 }

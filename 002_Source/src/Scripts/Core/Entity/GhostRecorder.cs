@@ -89,8 +89,25 @@ public class GhostRecorder : NSObject
 	
 	public bool saveToFile(string fileName)
 	{
-		StdC._NYI("GhostRecorder.saveToFile");
-
-		return true;
+		/// [time, bike, {file, scale, frames} per sprite]: what GhostEntity.loadGhost reads
+		NSMutableArray ghost = (NSMutableArray)(new NSMutableArray()).init();
+		
+		ghost.addObject(NSNumber.numberWithFloat(global.MANAGER.time()));
+		ghost.addObject(NSNumber.numberWithInt((int)((GameData)global.GAMEDATA).contentConfig().selectedBike()));
+		
+		foreach(SpriteGhost ghostSprite in recordingSprites_)
+		{
+			NSMutableDictionary bodyItem = (NSMutableDictionary)(new NSMutableDictionary()).init();
+			
+			bodyItem.setObject(ghostSprite.frame(), "file");
+			bodyItem.setObject(NSNumber.numberWithFloat(ghostSprite.scale()), "scale");
+			bodyItem.setObject(ghostSprite.getRecordedFrames(), "frames");
+			
+			ghost.addObject(bodyItem);
+		}
+		
+		string ghostPath = NSString.stringByAppendingFormat(Device.documentsDirectory(), "/%@", new object[]{fileName});
+		
+		return ghost.writeToFile(ghostPath, true);
 	}
 }

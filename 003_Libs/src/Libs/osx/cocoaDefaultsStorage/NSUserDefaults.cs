@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Text.Json.Nodes;
 
 public class NSUserDefaults : NSObject
 {
@@ -29,7 +31,40 @@ public class NSUserDefaults : NSObject
 	private NSUserDefaults ()
 	{
 		defaults = new Dictionary<string, System.Object> ();
-		StdC._NYI ();
+		if (UnityEngine.PlayerPrefs.HasKey ("NSUserDefaults"))
+			defaults = (Dictionary<string, System.Object>)_decode (JsonNode.Parse (UnityEngine.PlayerPrefs.GetString ("NSUserDefaults")));
+	}
+
+	// kept in PlayerPrefs as JSON: a dictionary as an object, any other value as a string "Type:value"
+	static JsonNode _encode (object value)
+	{
+		if (value is Dictionary<string, object>) {
+			JsonObject o = new JsonObject ();
+			foreach (var kv in (Dictionary<string, object>)value)
+				o [kv.Key] = _encode (kv.Value);
+			return o;
+		}
+		if (value == null)
+			return null;
+		string s = value is DateTime ? ((DateTime)value).ToBinary ().ToString () : Convert.ToString (value, CultureInfo.InvariantCulture);
+		return JsonValue.Create (value.GetType ().Name + ":" + s);
+	}
+
+	static object _decode (JsonNode node)
+	{
+		if (node is JsonObject) {
+			Dictionary<string, object> d = new Dictionary<string, object> ();
+			foreach (var kv in (JsonObject)node)
+				d [kv.Key] = _decode (kv.Value);
+			return d;
+		}
+		if (node == null)
+			return null;
+		string s = node.GetValue<string> ();
+		string type = s.Substring (0, s.IndexOf (':')), value = s.Substring (type.Length + 1);
+		if (type == "DateTime")
+			return DateTime.FromBinary (long.Parse (value));
+		return Convert.ChangeType (value, Type.GetType ("System." + type), CultureInfo.InvariantCulture);
 	}
 	
 	public void setBool (bool _saveData, string key)
@@ -138,6 +173,7 @@ public class NSUserDefaults : NSObject
 
 	public void synchronize ()
 	{
-		StdC._NYI ();
+		UnityEngine.PlayerPrefs.SetString ("NSUserDefaults", _encode (defaults).ToJsonString ());
+		UnityEngine.PlayerPrefs.Save ();
 	}
 }

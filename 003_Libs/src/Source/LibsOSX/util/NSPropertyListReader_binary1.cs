@@ -259,7 +259,7 @@ public class NSPropertyListReader_binary1 : NSObject
 				{
 					subs[i] = _readInlineObjectAtOffset (_this, ref offset);
 				}
-				object array = new NSArray().initWithObjects (subs, (int)length);
+				object array = ((NSArray)new NSMutableArray()).initWithObjects (subs, (int)length);
 				return array;
 			}
 			else if (high == 13)

@@ -13,7 +13,7 @@ public class NSFileManager : NSObject {
 	
 	public bool fileExistsAtPath(string path) {
 		if(path == null) return false;
-		if(path.StartsWith("isostore:")) return false;
+		if(path.StartsWith("isostore:")) return File.Exists(_isostorePath(path));
 		// resource path?
 		path = path.Replace("titlecontainer:", "");
 		if(path.StartsWith("\\") || path.StartsWith("/"))
@@ -39,6 +39,8 @@ public class NSFileManager : NSObject {
 		try {
 			Stream stream = null;
 			
+			if(path.StartsWith("isostore:"))
+				return File.Exists(_isostorePath(path)) ? File.OpenRead(_isostorePath(path)) : null;
 			{
 				var bf = UnityEngine.Resources.Load(NSString.lastPathComponent(path), typeof(UnityEngine.TextAsset)) as UnityEngine.TextAsset;
 				if(bf == null) return null;
@@ -55,6 +57,18 @@ public class NSFileManager : NSObject {
 		}
 	}
 	
+	
+	// "isostore:" paths (the Documents folder) are files in the player's folder
+	internal static string _isostorePath(string path) {
+		return Path.Combine(UnityEngine.Application.persistentDataPath, path.Substring("isostore:".Length));
+	}
+
+	public bool createFileAtPath(string path, NSData data, NSDictionary attributes) {
+		if(!path.StartsWith("isostore:")) return false;
+		Directory.CreateDirectory(Path.GetDirectoryName(_isostorePath(path)));
+		File.WriteAllBytes(_isostorePath(path), data.bytes());
+		return true;
+	}
 	
 	internal byte[] _readFileAsBinary(string path) {
 		byte[] r;
