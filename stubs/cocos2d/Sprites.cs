@@ -52,6 +52,7 @@ public class CCTextureCache : NSObject
 	public CCTexture2D addImage(string path)
 	{
 		CCTexture2D texture;
+		path = path ?? ""; // no file (the game's Device.getFullFilePath gives nil for art the bundle lacks): a blank texture too
 		if (textures_.TryGetValue(path, out texture))
 			return texture;
 		var image = (UnityEngine.Resources.Load(path) ?? UnityEngine.Resources.Load(System.IO.Path.GetFileName(path))) as UnityEngine.Texture;

@@ -171,7 +171,7 @@ public class MotoXGame : NSObject, GameProtocol
 		Camera defCam = @global.MANAGER.gameScene ().mainCamera ();
 		defCam.setFollowEntity (null);
 		gameLogic_.updateLevelInfo ();
-		NSNumber waitTime = (NSNumber)notification.Object;
+		NSNumber waitTime = notification.Object as NSNumber;
 		if (waitTime != null)	
 			endMenu_.setWaitTime (waitTime.floatValue ());
 

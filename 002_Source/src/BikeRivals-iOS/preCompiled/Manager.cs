@@ -153,7 +153,7 @@ public void update( float dt)
 {
 	soundManager_.update();
 	
-	if(simulation_ == SimulationState.SIMULATION_STOP)
+	if(simulation_ == SimulationState.SIMULATION_PLAY)
 	{
 	
 		bool stepped = false;

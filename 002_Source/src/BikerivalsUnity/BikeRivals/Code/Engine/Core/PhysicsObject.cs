@@ -1204,7 +1204,7 @@ public class PhysicsObject : Entity, NSCopying, IPhysicsEntity {
             fillMesh_.clear();
             fillMeshCount = fillMesh_.reserveVertexes(vertexes_.count());
         } else {
-            fillMesh_.removeFromParentAndCleanup(true);
+            fillMesh_?.removeFromParentAndCleanup(true);
             fillMesh_ = null;
         }
 
@@ -1233,7 +1233,7 @@ public class PhysicsObject : Entity, NSCopying, IPhysicsEntity {
             edgeMesh_.clear();
             edgeMeshCount = edgeMesh_.reserveVertexes(vertexes_.count() * 2 + 2);
         } else {
-            edgeMesh_.removeFromParentAndCleanup(true);
+            edgeMesh_?.removeFromParentAndCleanup(true);
             edgeMesh_ = null;
         }
 
