@@ -5,8 +5,8 @@ using Xunit;
 
 // Jobs 5-7: level map, playing a level, the pause menu, through the program's own start. Level 1 (dot 1) has its
 // finish under the start (the Box2D stand-in has no collision response: the bike falls through the ground into it);
-// level 2 (dot 2) has a kill boundary there; dot 3 has no level and stays locked. The level map bounces (blank
-// 32-point panel art), so the dots' buttons are wide and clicks land 50 px right of a dot.
+// level 2 (dot 2) has a kill boundary there; dot 3 has no level and stays locked. The level map rests at x 0 (blank
+// panel art of PANEL_SIZE) and the clicks land on the dots' centres.
 public class LevelTests
 {
 	const string ToMap = "wait 60\nclick 100 100\nwait 90\nclick 470 70\nwait 10\n";
@@ -32,6 +32,8 @@ public class LevelTests
 		string[] s = Screens(output);	// s[k]: the k-th screen and what was printed after it
 		Assert.DoesNotContain("Exception", output);
 		Assert.Equal(3, Regex.Matches(s[1], "selector=levelSelected").Count);
+		Assert.Contains("WorldPanel pos=(0,0) size=(1136x768)", s[1]);	// at rest, 30 frames apart
+		Assert.Contains("WorldPanel pos=(0,0) size=(1136x768)", s[2]);
 		Assert.Equal(2, Regex.Matches(s[1], "frame=LevelStar.png").Count);
 		Assert.Contains("text=\"1\"", s[1]);
 		Assert.DoesNotContain("text=\"2\"", s[1]);	// locked: no number, frame or marker
