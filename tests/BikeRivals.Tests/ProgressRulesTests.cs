@@ -5,8 +5,8 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Jobs 8-10, the rules they rest on: stars from the level's times; GameData's save (NSUserDefaults) and ghost files
-// (Documents) come back as written in the next run.
+// Jobs 8-10, the rules they rest on: stars from the level's times; the upsell on every 5th end menu; GameData's save
+// (NSUserDefaults) and ghost files (Documents) come back as written in the next run.
 [Collection("InProcess")]
 public class ProgressRulesTests
 {
@@ -16,6 +16,21 @@ public class ProgressRulesTests
 		var logic = new GameLogic();
 		logic.setLevelTime1(30, 20, 10);
 		Assert.Equal(new[] { 3, 3, 2, 2, 1, 0 }, new[] { 5f, 10f, 15f, 20f, 30f, 31f }.Select(t => logic.starsForTime(t)).ToArray());
+	}
+
+	static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o); }
+
+	[Fact]
+	public void EveryFifthEndMenuOffersTheUpsellInsteadOfTheStoreButtons()
+	{
+		InProcess.Game.ToString();
+		var menus = Enumerable.Range(0, 5).Select(i => EndMenu.node()).ToList();	// one per level load
+		var upsell = menus.Where(m => Field<LevelCompletedLayout>(m, "levelCompletedNode_").appstoreButton_ == null).ToList();
+		Assert.Single(upsell);
+		upsell[0].btnExit();
+		var popup = (OptionsPopup)upsell[0].children().objectEnumerator().Single(c => c is OptionsPopup);
+		Assert.Contains(popup.children().objectEnumerator(), c => c is UpsellPopupHelper);
+		menus.ForEach(m => m.dealloc());
 	}
 
 	[Fact]

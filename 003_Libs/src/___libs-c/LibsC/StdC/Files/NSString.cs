@@ -130,7 +130,7 @@ public static class NSString {
 	}
 
 	public static string stringByReplacingOccurrencesOfString(this string self, string target, string replacement) {
-		return self.Replace(target, replacement);
+		return self?.Replace(target, replacement);
 	}
 
 	public static string stringByReplacingCharactersInRange(this string self, NSRange range, string replacement) {
