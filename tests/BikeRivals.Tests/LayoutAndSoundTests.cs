@@ -11,7 +11,15 @@ public class LayoutAndSoundTests : CCBAnimationManagerDelegate
 	List<string> completed = new List<string>();
 	void CCBAnimationManagerDelegate.completedAnimationSequenceNamed(string name) { completed.Add(name); }
 
+	// PauseMenu loads PauseMenu.ccbi with itself as the owner
+	class PauseMenuOwner : PauseMenu
+	{
+		public CCSprite[] Stars { get { return new[] { star1Off_, star1On_, star2Off_, star2On_, star3Off_, star3On_ }; } }
+		public CCMenuItem ResumeButton { get { return Internal<CCMenuItem>(pauseNode_, "btnPlay_"); } }
+	}
+
 	static T Internal<T>(object o, string field) { return (T)o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o); }
+	static Manager MANAGER() { return Manager.sharedManager(); }
 
 	[Fact]
 	public void LayoutsBindRunSelectorsAndSequencesAndTheOptionsSwitchTheSound()
@@ -40,6 +48,13 @@ public class LayoutAndSoundTests : CCBAnimationManagerDelegate
 		((CCMenuItem)options.disabledMusicSprite_.parent()).activate();
 		InProcess.Game.Update();
 		Assert.True(Internal<bool>(engine, "backgroundMusicPlaying_"));
+
+		// a layout with an owner: the owner's members are bound, its button reaches the owner's selector
+		var pause = (PauseMenuOwner)new PauseMenuOwner().initForMP(false);
+		Assert.All(pause.Stars, Assert.NotNull);
+		MANAGER().pauseSimulation();
+		pause.ResumeButton.activate();
+		Assert.Equal(SimulationState.SIMULATION_PLAY, MANAGER().simulation());
 
 		// MainMenu's "intro" (1.5 s) completes on the scheduler
 		var anim = (CCBAnimationManager)CCBReader.nodeGraphFromFile("MainMenu.ccbi").UserObject;
