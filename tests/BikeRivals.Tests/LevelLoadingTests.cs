@@ -15,17 +15,60 @@ public class LevelLoadingTests
 		public void didFinishLoading() { }
 	}
 
+	static Listener LoadLevel(int index)
+	{
+		GameData data = GameData.sharedGameData();
+		data.setCurrentPackByID(PackID.PACK_TRIALS);
+		data.setCurrentLevel((LevelInfo)data.currentPack().levels().objectAtIndex(index));
+		var listener = new Listener();
+		GameManager.sharedGameManager().loadGame(listener);
+		return listener;
+	}
+
+	static void Unload()
+	{
+		GameManager.sharedGameManager().unloadGame();
+		GameManager.sharedGameManager().unloadGameConfig();
+	}
+
+	// Level 2's ground has a notch (a reflex vertex): it becomes convex fixtures that cover it exactly, and its fill
+	// mesh the n - 2 triangles of the polygon.
+	[Fact]
+	public void AConcaveGroundBecomesConvexFixturesAndFillTriangles()
+	{
+		var game = InProcess.Game;
+		LoadLevel(1);
+		try {
+			game.Update();
+			PhysicsObject ground = null;
+			foreach (object e in Manager.sharedManager().entityManager().getEntities())
+				if (e is PhysicsObject && ((PhysicsObject)e).name() == "ground")
+					ground = (PhysicsObject)e;
+			float area = 0;
+			int pieces = 0;
+			for (b2Fixture f = ground.body().GetFixtureList(); f != null; f = f.GetNext(), pieces++) {
+				var shape = (b2PolygonShape)f.GetShape();
+				for (int i = 0; i < shape.m_vertexCount; i++) {
+					b2Vec2 a = shape.m_vertices[i], b = shape.m_vertices[(i + 1) % shape.m_vertexCount], c = shape.m_vertices[(i + 2) % shape.m_vertexCount];
+					Assert.True((b.X - a.X) * (c.Y - b.Y) - (b.Y - a.Y) * (c.X - b.X) >= 0, "each piece is convex and counter-clockwise");
+					area += (a.X * b.Y - b.X * a.Y) / 2;
+				}
+			}
+			Assert.True(pieces >= 2);
+			Assert.Equal(660 * 5 - 40 * 3 / 2, area, 1);
+			Assert.Equal(3 * (7 - 2), ground.TriangleList.size());
+		} finally {
+			Unload();
+		}
+	}
+
 	[Fact]
 	public void APolygonAndTriggersLoadIntoTheWorldAndTheFinishFiresWhenABodyEntersIt()
 	{
 		var game = InProcess.Game;
-		GameData data = GameData.sharedGameData();
-		data.setCurrentPackByID(PackID.PACK_TRIALS);
-		data.setCurrentLevel((LevelInfo)data.currentPack().levels().objectAtIndex(0));
-		var listener = new Listener();
+		var listener = LoadLevel(0);
 		NSNotificationCenter.defaultCenter().addObserver(listener, new SEL("levelWon"), "levelwin", null);
 		try {
-			GameManager.sharedGameManager().loadGame(listener);
 			for (int i = 0; i < 3; i++)
 				game.Update();
 			var entities = new System.Collections.Generic.List<object>();
@@ -50,8 +93,7 @@ public class LevelLoadingTests
 			Assert.True(wheel.body().GetPosition().Y - 2 < finishTop);
 		} finally {
 			NSNotificationCenter.defaultCenter().removeObserver(listener);
-			GameManager.sharedGameManager().unloadGame();
-			GameManager.sharedGameManager().unloadGameConfig();
+			Unload();
 		}
 	}
 }
