@@ -46,6 +46,16 @@ public class LevelTests
 		Assert.Contains("selector=pause", s[3]);
 	}
 
+	// a drag that starts on a dot scrolls the map (MCMenuPassTouch passes the touch on) and starts no level
+	[Fact]
+	public void ADragStartingOnADotScrollsTheMapInsteadOfStartingTheLevel()
+	{
+		string output = Play.Run(null, ToMap + "down 130 150\ndrag 100 150\ndrag 50 150\ndrag 0 150\nup 0 150\nwait 30\nscreen\nquit\n");
+		Assert.DoesNotContain("Loading level", output);
+		float x = float.Parse(Regex.Match(output, @"WorldPanel pos=\(([-\d.]+),").Groups[1].Value, CultureInfo.InvariantCulture);
+		Assert.True(x < -50, "the map scrolled left: " + x);
+	}
+
 	[Fact]
 	public void KeysDriveTheBikeAKillShowsTapToRetryARetryResetsAndTheFinishEndsTheLevel()
 	{
