@@ -18,7 +18,6 @@ namespace MonoTouch.ObjCRuntime { }
 namespace MonoTouch.OpenGLES { }
 namespace MonoTouch.CoreGraphics { }
 namespace MonoTouch.CoreFoundation { }
-namespace OpenTK.Graphics { }
 namespace OpenTK.Graphics.ES11 { }
 namespace Foundation { }
 namespace CoreGraphics { }

@@ -1,7 +1,7 @@
 // Stand-in for Box2D (b2World, bodies, fixtures, shapes, joints, contacts): not a physics engine.
-// Bodies keep what is set on them; Step moves dynamic bodies by velocity, gravity, forces, torques and
+// Bodies keep what is read back from them; Step moves dynamic bodies by velocity, gravity, forces, torques and
 // impulses; overlapping fixtures are reported to the contact listener. No collision response; joints
-// (Joints.cs) keep their settings but are not enforced. RayCast reports the fixtures a segment crosses.
+// (Joints.cs) are not enforced. RayCast reports the fixtures a segment crosses.
 using System;
 using System.Collections.Generic;
 
@@ -39,9 +39,9 @@ public static class b2Vec2_Extensions
 	public static float Length(b2Vec2 v) { return v.Length(); }
 }
 
+// Nothing draws the debug shapes, so their colour holds nothing.
 public struct b2Color
 {
-	public float r, g, b;
 }
 
 // Rotation matrix: columns col1 = (cos, sin), col2 = (-sin, cos).
@@ -101,7 +101,7 @@ public class b2BodyDef
 	public b2BodyType type = b2BodyType.b2_staticBody;
 	public b2Vec2 position;
 	public float angle;
-	public bool fixedRotation, bullet, allowSleep = true;
+	public bool fixedRotation, bullet, allowSleep;
 }
 
 public struct b2Filter
@@ -114,7 +114,7 @@ public class b2FixtureDef
 {
 	public b2Shape shape;
 	public object userData;
-	public float friction = 0.2f, restitution, density;
+	public float friction, restitution, density;
 	public bool isSensor;
 	public b2Filter filter = new b2Filter { categoryBits = 1, maskBits = 0xFFFF };
 }
@@ -190,7 +190,7 @@ public class b2Fixture
 	internal b2Body body;
 	internal b2Fixture next;
 	internal b2Shape shape;
-	internal float density, friction, restitution;
+	internal float density;
 	internal bool isSensor;
 	internal b2Filter filter;
 	internal object userData;
@@ -204,8 +204,6 @@ public class b2Fixture
 		this.body = body;
 		shape = def.shape.Clone();
 		density = def.density;
-		friction = def.friction;
-		restitution = def.restitution;
 		isSensor = def.isSensor;
 		filter = def.filter;
 		userData = def.userData;
@@ -216,8 +214,9 @@ public class b2Fixture
 	public b2Fixture GetNext() { return next; }
 	public object GetUserData() { return userData; }
 	public void SetDensity(float density) { this.density = density; }
-	public void SetFriction(float friction) { this.friction = friction; }
-	public void SetRestitution(float restitution) { this.restitution = restitution; }
+	// no collision response: friction and restitution change nothing
+	public void SetFriction(float friction) { }
+	public void SetRestitution(float restitution) { }
 	public void SetSensor(bool sensor) { isSensor = sensor; }
 	public b2Filter GetFilterData() { return filter; }
 	public void SetFilterData(b2Filter filter) { this.filter = filter; }
@@ -333,15 +332,13 @@ public class b2Body
 	internal b2Transform xf;
 	internal float angle, angularVelocity, torque, angularDamping, invMass, invI;
 	internal b2Vec2 linearVelocity, force, localCenter;
-	internal bool awake = true, active = true, fixedRotation, bullet, allowSleep;
+	internal bool awake = true, active = true, fixedRotation;
 
 	internal b2Body(b2BodyDef def, b2World world)
 	{
 		this.world = world;
 		type = def.type;
 		fixedRotation = def.fixedRotation;
-		bullet = def.bullet;
-		allowSleep = def.allowSleep;
 		SetTransform(def.position, def.angle);
 	}
 
@@ -354,8 +351,9 @@ public class b2Body
 	public b2Fixture GetFixtureList() { return fixtureList; }
 	public b2JointEdge GetJointList() { return jointList; }
 	public void SetAngularDamping(float damping) { angularDamping = damping; }
-	public void SetBullet(bool flag) { bullet = flag; }
-	public void SetSleepingAllowed(bool flag) { allowSleep = flag; }
+	// bodies step one way (no continuous collision) and sleep only when told
+	public void SetBullet(bool flag) { }
+	public void SetSleepingAllowed(bool flag) { }
 	public void SetActive(bool flag) { active = flag; }
 
 	public void SetTransform(b2Vec2 position, float angle)
@@ -683,8 +681,6 @@ public class b2World
 	b2Vec2 gravity;
 	b2Body bodyList;
 	b2ContactListener listener;
-	b2DebugDraw debugDraw;
-	bool continuousPhysics = true;
 	readonly List<b2Contact> contacts = new List<b2Contact>();
 	readonly Dictionary<(b2Fixture, b2Fixture), b2Contact> contactByPair = new Dictionary<(b2Fixture, b2Fixture), b2Contact>();
 	readonly List<b2BuoyancyController> controllers = new List<b2BuoyancyController>();
@@ -698,8 +694,9 @@ public class b2World
 	public void SetGravity(b2Vec2 gravity) { this.gravity = gravity; }
 	public b2Vec2 GetGravity() { return gravity; }
 	public void SetContactListener(b2ContactListener listener) { this.listener = listener; }
-	public void SetDebugDraw(b2DebugDraw debugDraw) { this.debugDraw = debugDraw; }
-	public void SetContinuousPhysics(bool flag) { continuousPhysics = flag; }
+	// nothing is drawn; bodies step one way
+	public void SetDebugDraw(b2DebugDraw debugDraw) { }
+	public void SetContinuousPhysics(bool flag) { }
 
 	public b2Body CreateBody(b2BodyDef def)
 	{

@@ -1,5 +1,5 @@
-// Stand-in for Box2D's joints, joint defs and the buoyancy controller: joints keep what is set on them
-// and give it back (anchors are kept in each body's frame), but are not enforced.
+// Stand-in for Box2D's joints, joint defs and the buoyancy controller: joints keep what is read back from them
+// (anchors are kept in each body's frame), but are not enforced.
 using System;
 using System.Collections.Generic;
 
@@ -33,9 +33,9 @@ public abstract class b2Joint
 	internal b2Vec2 localAnchorA, localAnchorB;
 	internal bool collideConnected;
 	internal b2JointEdge edgeA, edgeB;
-	// Motor and limit settings of the revolute, prismatic and line joints.
-	internal bool enableMotor, enableLimit;
-	internal float motorSpeed, maxMotor, lower, upper;
+	// The motor of the revolute, prismatic and line joints.
+	internal bool enableMotor;
+	internal float motorSpeed;
 
 	internal b2Joint(b2JointDef def)
 	{
@@ -52,6 +52,11 @@ public abstract class b2Joint
 	public void SetAnchorA(b2Vec2 anchor) { localAnchorA = bodyA.GetLocalPoint(anchor); }
 	public void SetAnchorB(b2Vec2 anchor) { localAnchorB = bodyB.GetLocalPoint(anchor); }
 	public void SetCollideConnected(bool flag) { collideConnected = flag; }
+	public void EnableMotor(bool flag) { enableMotor = flag; }
+	public bool IsMotorEnabled() { return enableMotor; }
+	public void SetMotorSpeed(float speed) { motorSpeed = speed; }
+	public float GetMotorSpeed() { return motorSpeed; }
+	public void EnableLimit(bool flag) { }
 }
 
 public class b2DistanceJointDef : b2JointDef
@@ -92,14 +97,11 @@ public class b2RevoluteJointDef : b2JointDef
 
 public class b2RevoluteJoint : b2Joint
 {
+	float lower, upper;
+
 	internal b2RevoluteJoint(b2RevoluteJointDef def) : base(def) { enableMotor = def.enableMotor; }
 
-	public void EnableMotor(bool flag) { enableMotor = flag; }
-	public bool IsMotorEnabled() { return enableMotor; }
-	public void SetMotorSpeed(float speed) { motorSpeed = speed; }
-	public float GetMotorSpeed() { return motorSpeed; }
-	public void SetMaxMotorTorque(float torque) { maxMotor = torque; }
-	public void EnableLimit(bool flag) { enableLimit = flag; }
+	public void SetMaxMotorTorque(float torque) { }
 	public void SetLimits(float lower, float upper) { this.lower = lower; this.upper = upper; }
 	public float GetLowerLimit() { return lower; }
 	public float GetUpperLimit() { return upper; }
@@ -128,23 +130,14 @@ public class b2PrismaticJoint : b2Joint
 	internal b2PrismaticJoint(b2PrismaticJointDef def) : base(def)
 	{
 		axis = def.axis;
-		enableLimit = def.enableLimit;
 		enableMotor = def.enableMotor;
-		lower = def.lowerTranslation;
-		upper = def.upperTranslation;
-		maxMotor = def.maxMotorForce;
 		motorSpeed = def.motorSpeed;
 	}
 
 	public b2Vec2 GetAxis() { return axis; }
 	public void SetAxis(b2Vec2 axis) { this.axis = axis; }
-	public void EnableMotor(bool flag) { enableMotor = flag; }
-	public bool IsMotorEnabled() { return enableMotor; }
-	public void SetMotorSpeed(float speed) { motorSpeed = speed; }
-	public float GetMotorSpeed() { return motorSpeed; }
-	public void SetMaxMotorForce(float force) { maxMotor = force; }
-	public void EnableLimit(bool flag) { enableLimit = flag; }
-	public void SetLimits(float lower, float upper) { this.lower = lower; this.upper = upper; }
+	public void SetMaxMotorForce(float force) { }
+	public void SetLimits(float lower, float upper) { }
 }
 
 public class b2LineJointDef : b2PrismaticJointDef

@@ -6,27 +6,24 @@
 //   "class"       the node's class by name (NSClassFromString, so with its namespace if it has one), created
 //                 with init(): a game class (MainMenu, BasicButton...) or a cocos one (CCNode, CCSprite, CCLabelTTF,
 //                 CCLabelBMFont, CCMenu, CCMenuItemImage, CCLayerColor...). Default CCNode.
-//   "properties"  dictionary name -> value, set like key-value coding: the setter set<Name>(value), else the
-//                 property <Name>, else the field <name>. Values: number, boolean, string; [x, y] for a CGPoint,
-//                 [w, h] for a CGSize, [r, g, b] for a ccColor3B; a string for a CCSpriteFrame (by name from the
-//                 sprite frame cache, which falls back to the image file of that name), a CCTexture2D (image file) or
-//                 a CCNode (a sprite of that frame). E.g. position [240, 160], anchorPoint [0.5, 0.5], scale 2,
-//                 rotation 90, visible false, tag 3, opacity 0, color [255, 0, 0], displayFrame "play.png",
-//                 string "Hi", normalImage "btn.png". "position" is multiplied by the position multiplier.
+//   "properties"  dictionary name -> value, set through the setter set<Name>(value). Values: number, boolean,
+//                 string; [x, y] for a CGPoint, [w, h] for a CGSize; a string for a CCSpriteFrame (by name from the
+//                 sprite frame cache, which falls back to the image file of that name) or a CCNode (a sprite of that
+//                 frame). E.g. position [240, 160], contentSize [100, 40], visible false, tag 3, displayFrame
+//                 "play.png", string "Hi", normalImage "btn.png". "position" is multiplied by the position multiplier.
 //                 Applied in the file's key order (plistlib sorts the keys unless sort_keys=False).
-//   "memberVarAssignmentName"  the node is stored in this field (public or not, base classes too; else a property)
+//   "memberVarAssignmentName"  the node is stored in this field (public or not, base classes too)
 //   "memberVarAssignmentType"  of the "root" (the document's root node; default) or the "owner" (the object
-//                 passed to nodeGraphFromFile/Data; nothing is stored when there is none)
+//                 passed to nodeGraphFromFile/Data)
 //   "selector", "target"  menu items: activating the item calls this selector on the "root" (default) or "owner"
 //   "ccbFile"     another .ccbi file: its root (with its own animation manager) is this node; "class" is not read,
 //                 "properties" and the member variable apply to it
 //   "children"    array of nodes, added in order
-//   "sequences"   root only: array of {"name": string, "duration": seconds, "autoplay": bool} for the root's
+//   "sequences"   root only: array of {"name": string, "duration": seconds} for the root's
 //                 CCBAnimationManager (node.UserObject); a sequence changes nothing on the nodes: it runs for its
 //                 duration on the scheduler, then calls completedAnimationSequenceNamed on the manager's delegate.
 // After a node's properties, member variable and children are set, its didLoadFromCCB is called when it has one
-// (so a root's comes last, when every node it binds is set, and its CCBAnimationManager is already in its UserObject);
-// then the root's autoplay sequence runs.
+// (so a root's comes last, when every node it binds is set, and its CCBAnimationManager is already in its UserObject).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -60,21 +57,12 @@ public class CCBReader : NSObject
 		NSDictionary tree = (NSDictionary)NSPropertyListReader_binary1.propertyListFromData(data);
 		CCBReader reader = new CCBReader();
 		reader.owner_ = owner;
-		CCBAnimationManager manager = reader.manager_ = (CCBAnimationManager)new CCBAnimationManager().init();
-		string autoplay = null;
+		reader.manager_ = (CCBAnimationManager)new CCBAnimationManager().init();
 		NSArray sequences = (NSArray)tree.objectForKey("sequences");
 		if (sequences != null)
 			foreach (NSDictionary sequence in sequences)
-			{
-				string name = (string)sequence.objectForKey("name");
-				manager.sequences_[name] = Number(sequence.objectForKey("duration"));
-				if (sequence.objectForKey("autoplay") != null && System.Convert.ToBoolean(Raw(sequence.objectForKey("autoplay"))))
-					autoplay = name;
-			}
-		CCNode root = reader.readNode(tree);
-		if (autoplay != null)
-			manager.runAnimationsForSequenceNamed(autoplay);
-		return root;
+				reader.manager_.sequences_[(string)sequence.objectForKey("name")] = Number(sequence.objectForKey("duration"));
+		return reader.readNode(tree);
 	}
 
 	CCNode readNode(NSDictionary d)
@@ -98,14 +86,8 @@ public class CCBReader : NSObject
 
 		string member = (string)d.objectForKey("memberVarAssignmentName");
 		object target = (string)d.objectForKey("memberVarAssignmentType") == "owner" ? owner_ : root_;
-		if (member != null && target != null)
-		{
-			FieldInfo field = Field(target.GetType(), member);
-			if (field != null)
-				field.SetValue(target, node);
-			else
-				Property(target.GetType(), member).SetValue(target, node);
-		}
+		if (member != null)
+			Field(target.GetType(), member).SetValue(target, node);
 
 		string selector = (string)d.objectForKey("selector");
 		if (selector != null)
@@ -132,18 +114,6 @@ public class CCBReader : NSObject
 				setter.Invoke(obj, new object[] { converted });
 				return;
 			}
-		PropertyInfo property = Property(obj.GetType(), name);
-		if (property != null && ToType(value, property.PropertyType, key, out converted))
-		{
-			property.SetValue(obj, converted);
-			return;
-		}
-		FieldInfo field = Field(obj.GetType(), key);
-		if (field != null && ToType(value, field.FieldType, key, out converted))
-		{
-			field.SetValue(obj, converted);
-			return;
-		}
 		Log("CCBReader: can't set " + key + " on " + obj.GetType().Name);
 	}
 
@@ -154,17 +124,6 @@ public class CCBReader : NSObject
 			FieldInfo field = type.GetField(name, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (field != null)
 				return field;
-		}
-		return null;
-	}
-
-	static PropertyInfo Property(Type type, string name)
-	{
-		for (; type != null; type = type.BaseType)
-		{
-			PropertyInfo property = type.GetProperty(name, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (property != null && property.CanWrite)
-				return property;
 		}
 		return null;
 	}
@@ -195,17 +154,11 @@ public class CCBReader : NSObject
 		}
 		else if (t == typeof(CGSize) && a != null)
 			result = new CGSize(Number(a.objectAtIndex(0)), Number(a.objectAtIndex(1)));
-		else if (t == typeof(ccColor3B) && a != null)
-			result = new ccColor3B((byte)Number(a.objectAtIndex(0)), (byte)Number(a.objectAtIndex(1)), (byte)Number(a.objectAtIndex(2)));
 		else if (t == typeof(CCSpriteFrame) && s != null)
 			result = CCSpriteFrameCache.sharedSpriteFrameCache().spriteFrameByName(s);
-		else if (t == typeof(CCTexture2D) && s != null)
-			result = CCTextureCache.sharedTextureCache().addImage(s);
 		else if (typeof(CCNode).IsAssignableFrom(t) && t.IsAssignableFrom(typeof(CCSprite)) && s != null)
 			result = CCSprite.spriteWithSpriteFrame(CCSpriteFrameCache.sharedSpriteFrameCache().spriteFrameByName(s));
-		else if (t.IsEnum && (value is long || value is int))
-			result = Enum.ToObject(t, value);
-		else if (t.IsPrimitive && (value is long || value is int || value is float || value is double || value is bool))
+		else if (t.IsPrimitive && value is long)
 			result = System.Convert.ChangeType(value, t, CultureInfo.InvariantCulture);
 		return result != null;
 	}
@@ -216,12 +169,10 @@ public class CCBAnimationManager : NSObject
 {
 	internal Dictionary<string, float> sequences_ = new Dictionary<string, float>();
 	internal string runningSequenceName_;
-	internal string lastCompletedSequenceName_;
 
 	CCBAnimationManagerDelegate delegate_;
-	public CCBAnimationManagerDelegate @delegate() { return delegate_; }
 	public void setDelegate(CCBAnimationManagerDelegate @delegate) { delegate_ = @delegate; }
-	public CCBAnimationManagerDelegate Delegate { get { return @delegate(); } set { setDelegate(value); } }
+	public CCBAnimationManagerDelegate Delegate { get { return delegate_; } set { setDelegate(value); } }
 
 	static readonly SEL completed_ = new SEL("sequenceCompleted");
 
@@ -244,7 +195,6 @@ public class CCBAnimationManager : NSObject
 	{
 		CCScheduler.sharedScheduler().unscheduleSelector(completed_, this);
 		string name = runningSequenceName_;
-		lastCompletedSequenceName_ = name;
 		runningSequenceName_ = null;
 		if (delegate_ != null)
 			delegate_.completedAnimationSequenceNamed(name);

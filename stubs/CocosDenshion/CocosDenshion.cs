@@ -14,34 +14,21 @@ public class SimpleAudioEngine : NSObject
 		return sharedEngine_;
 	}
 
-	// file names of the preloaded effects and music
-	internal HashSet<string> preloaded_ = new HashSet<string>();
 	// the effects played, in order (name and gain)
 	internal List<KeyValuePair<string, float>> playedEffects_ = new List<KeyValuePair<string, float>>();
 
-	internal string backgroundMusic_;
-	internal bool backgroundMusicLooping_;
 	internal bool backgroundMusicPlaying_;
 
-	float effectsVolume_ = 1;
-	public float effectsVolume() { return effectsVolume_; }
-	public void setEffectsVolume(float volume) { effectsVolume_ = volume; }
-	public float EffectsVolume { get { return effectsVolume(); } set { setEffectsVolume(value); } }
+	public float EffectsVolume { get; set; } = 1;
+	public float BackgroundMusicVolume { get; set; }
 
-	float backgroundMusicVolume_ = 1;
-	public float backgroundMusicVolume() { return backgroundMusicVolume_; }
-	public void setBackgroundMusicVolume(float volume) { backgroundMusicVolume_ = volume; }
-	public float BackgroundMusicVolume { get { return backgroundMusicVolume(); } set { setBackgroundMusicVolume(value); } }
-
+	// there is no sound to load
 	public void preloadBackgroundMusic(string filePath)
 	{
-		preloaded_.Add(filePath);
 	}
 
 	public void playBackgroundMusic(string filePath, bool loop)
 	{
-		backgroundMusic_ = filePath;
-		backgroundMusicLooping_ = loop;
 		backgroundMusicPlaying_ = true;
 	}
 
@@ -52,46 +39,33 @@ public class SimpleAudioEngine : NSObject
 
 	public void preloadEffect(string filePath)
 	{
-		preloaded_.Add(filePath);
 	}
 
 	// returns the id of the sound played (its number in playedEffects_, from 1)
 	public int playEffect(string filePath, float pitch, float pan, float gain)
 	{
-		playedEffects_.Add(new KeyValuePair<string, float>(filePath, gain * effectsVolume_));
+		playedEffects_.Add(new KeyValuePair<string, float>(filePath, gain * EffectsVolume));
 		return playedEffects_.Count;
 	}
 
 	public CDSoundSource soundSourceForFile(string filePath)
 	{
-		CDSoundSource source = (CDSoundSource)new CDSoundSource().init();
-		source.file_ = filePath;
-		return source;
+		return (CDSoundSource)new CDSoundSource().init();
 	}
 }
 
+// A source plays nothing; the game sets its looping, gain and pitch.
 public class CDSoundSource : NSObject
 {
-	internal string file_;
-	internal bool isPlaying_;
-
 	public bool looping;
-	public float gain = 1;
-	public float pitch = 1;
+	public float gain;
+	public float pitch;
 
 	public void play()
 	{
-		isPlaying_ = true;
 	}
 
 	public void stop()
 	{
-		isPlaying_ = false;
-	}
-
-	public override void dealloc()
-	{
-		isPlaying_ = false;
-		base.dealloc();
 	}
 }

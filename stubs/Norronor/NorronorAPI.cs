@@ -1,7 +1,7 @@
 // Stand-in for the Norronor highscore SDK (NorronorAPI component): keeps scores per level and prints them.
 // The plain stand-in: no game server is rebuilt. Scores are kept in memory for the run, per level; ShowHighscores
 // prints a level's scores to standard output (the game posts times in milliseconds: shown as seconds, best first).
-// GetEmbedVariables raises EmbedVariablesReceived with the variables in `Variables` (none unless set).
+// GetEmbedVariables raises EmbedVariablesReceived with no variables.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,8 +9,6 @@ using UnityEngine;
 
 public class NorronorAPI : MonoBehaviour
 {
-	public Dictionary<string, object> Variables = new Dictionary<string, object>();
-
 	public event EventHandler<com.norronor.EmbedVariablesEventArgs> EmbedVariablesReceived;
 
 	// level -> scores posted; level names as last given
@@ -61,7 +59,7 @@ public class NorronorAPI : MonoBehaviour
 	public void GetEmbedVariables()
 	{
 		if (EmbedVariablesReceived != null)
-			EmbedVariablesReceived(this, new com.norronor.EmbedVariablesEventArgs(new com.norronor.EmbedVariables(new Dictionary<string, object>(Variables))));
+			EmbedVariablesReceived(this, new com.norronor.EmbedVariablesEventArgs(new com.norronor.EmbedVariables(new Dictionary<string, object>())));
 	}
 }
 

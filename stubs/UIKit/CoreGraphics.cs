@@ -13,11 +13,6 @@ public struct CGPoint
 		this.x = x;
 		this.y = y;
 	}
-
-	public override string ToString()
-	{
-		return "{" + x + ", " + y + "}";
-	}
 }
 
 public struct CGSize
@@ -46,11 +41,6 @@ public struct CGRect
 	{
 		origin = new CGPoint(x, y);
 		size = new CGSize(width, height);
-	}
-
-	public override string ToString()
-	{
-		return "{" + origin + ", " + size + "}";
 	}
 }
 

@@ -3,8 +3,6 @@ using Microsoft.Xna.Framework;
 
 public enum UIDeviceOrientation
 {
-	UIDeviceOrientationUnknown,
-	UIDeviceOrientationPortrait,
 	PortraitUpsideDown,
 	UIDeviceOrientationLandscapeLeft,
 	UIDeviceOrientationLandscapeRight,
@@ -20,7 +18,6 @@ public enum UITextAlignment
 {
 	Left,
 	Center,
-	Right,
 	UITextAlignmentLeft = Left,
 	UITextAlignmentCenter = Center,
 	kCCTextAlignmentLeft = Left,
@@ -63,11 +60,6 @@ public class UITouch : NSObject
 	{
 		return new CGPoint(x, y);
 	}
-
-	public CGPoint previousLocationInView(UIView view)
-	{
-		return new CGPoint(prevX, prevY);
-	}
 }
 
 public class UIView : NSObject
@@ -76,16 +68,15 @@ public class UIView : NSObject
 	internal static UIView mainView;
 
 	protected CGRect frame_;
-	protected bool multipleTouchEnabled_;
 
 	public CGRect bounds()
 	{
 		return new CGRect(0, 0, frame_.size.width, frame_.size.height);
 	}
 
+	// the mouse is the only touch
 	public void setMultipleTouchEnabled(bool enabled)
 	{
-		multipleTouchEnabled_ = enabled;
 	}
 }
 
@@ -165,10 +156,6 @@ public class UIApplication : NSObject
 		return shared_;
 	}
 
-	public UIApplicationDelegate Delegate {
-		get { return _delegate; }
-	}
-
 	// no browser here: the URL is printed
 	public bool openURL(NSURL url)
 	{
@@ -213,7 +200,6 @@ public class GKAchievement : NSObject
 	public string Identifier;
 	public float PercentComplete;
 
-	public string identifier { get { return Identifier; } }
 	public float percentComplete { get { return PercentComplete; } set { PercentComplete = value; } }
 
 	public GKAchievement initWithIdentifier(string identifier)

@@ -26,8 +26,7 @@ namespace UnityEngine
 			string name = args.Length > 0 ? args[0] : "BikeRivalsTest";
 			Type behaviour = assembly.GetType(name);
 			if (behaviour == null) { Console.WriteLine("No behaviour named " + name); return; }
-			Type norronor = assembly.GetType("NorronorAPI");
-			if (norronor != null) AddComponent(new GameObject("NorronorAPI"), norronor);
+			AddComponent(new GameObject("NorronorAPI"), typeof(NorronorAPI));
 			var cameraObject = new GameObject("Main Camera");
 			cameraObject.components.Add(new Camera());
 			AddComponent(cameraObject, behaviour);

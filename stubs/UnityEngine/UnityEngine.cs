@@ -65,9 +65,9 @@ namespace UnityEngine
 		}
 	}
 
+	// GL draws nothing, so a colour keeps nothing
 	public struct Color {
-		public float r, g, b, a;
-		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+		public Color(float r, float g, float b, float a) { }
 	}
 
 	public static class Mathf {
@@ -231,7 +231,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { Prefs[key] = value; }
 		public static void SetString(string key, string value) { Prefs[key] = value; }
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { Prefs.Remove(key); }
 
 		public static void Save() {
 			if (prefs == null) return;
@@ -242,9 +241,9 @@ namespace UnityEngine
 		static string Escape(string s) { return s.Replace("%", "%25").Replace("\t", "%09").Replace("\n", "%0A").Replace("\r", "%0D"); }
 	}
 
+	// the keys the game reads
 	public enum KeyCode {
-		None, Backspace, Tab, Return, Escape, Space,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		Return, Escape, Space, A, D, P, R, S, W,
 		UpArrow, DownArrow, RightArrow, LeftArrow
 	}
 

@@ -439,11 +439,10 @@ public class CCEaseSineInOut : CCActionEase
 	protected override float ease(float t) { return -0.5f * (StdC.cosf((float)Math.PI * t) - 1); }
 }
 
-// The base of the elastic eases: keeps its period; by itself it passes the time through unchanged.
+// The base of the elastic eases: by itself it passes the time through unchanged.
 public class CCEaseElastic : CCActionEase
 {
-	protected float period_;
-	public static CCEaseElastic actionWithAction(CCActionInterval action, float period) { return (CCEaseElastic)new CCEaseElastic { period_ = period }.initWithAction(action); }
+	public static CCEaseElastic actionWithAction(CCActionInterval action, float period) { return (CCEaseElastic)new CCEaseElastic().initWithAction(action); }
 }
 
 // Overshoots the end a little, then settles.

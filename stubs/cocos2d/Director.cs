@@ -12,7 +12,6 @@ public class CCDirector : UIViewController
 	CCScene runningScene_, nextScene_;
 	EAGLView openGLView_;
 	float contentScaleFactor_ = 1, deltaTime_;
-	double animationInterval_ = 1.0 / 60;
 	bool isPaused_, animating_, nextDeltaTimeZero_;
 	System.Diagnostics.Stopwatch clock_ = System.Diagnostics.Stopwatch.StartNew();
 	double lastUpdate_ = -1;
@@ -95,7 +94,8 @@ public class CCDirector : UIViewController
 		animating_ = true;
 		nextDeltaTimeZero_ = true;
 	}
-	public void setAnimationInterval(double interval) { animationInterval_ = interval; }
+	// the host sets the frame rate
+	public void setAnimationInterval(double interval) { }
 
 	public CGSize winSize() { return XNAGlue.ScreenSize; }
 
@@ -188,11 +188,9 @@ public class CCScheduler : NSObject
 			updates_.Add(target);
 	}
 
-	internal void unscheduleUpdateForTarget(object target) { updates_.Remove(target); }
-
 	internal void unscheduleAllForTarget(object target)
 	{
-		unscheduleUpdateForTarget(target);
+		updates_.Remove(target);
 		foreach (Timer t in timers_.Where(x => x.target == target).ToArray()) {
 			t.dead = true;
 			timers_.Remove(t);

@@ -6,11 +6,9 @@ using System.Text;
 // A system-font label. Size: its dimensions when given, else 0.6 x fontSize per character of the longest line, fontSize per line.
 public class CCLabelTTF : CCSprite, CCLabelProtocol
 {
-	protected string string_ = "", fontName_ = "";
+	protected string string_ = "";
 	protected float fontSize_ = 12;
 	protected CGSize dimensions_;
-	protected UITextAlignment hAlignment_ = UITextAlignment.Center;
-	protected CCVerticalTextAlignment vAlignment_ = CCVerticalTextAlignment.kCCVerticalTextAlignmentTop;
 
 	public static CCLabelTTF labelWithString(string text, string fontName, float fontSize)
 	{
@@ -20,10 +18,8 @@ public class CCLabelTTF : CCSprite, CCLabelProtocol
 	public static CCLabelTTF labelWithString(string text, string fontName, float fontSize, CGSize dimensions, UITextAlignment alignment)
 	{
 		var label = (CCLabelTTF)new CCLabelTTF().init();
-		label.fontName_ = fontName;
 		label.fontSize_ = fontSize;
 		label.dimensions_ = dimensions;
-		label.hAlignment_ = alignment;
 		label.setString(text);
 		return label;
 	}
@@ -45,11 +41,11 @@ public class CCLabelTTF : CCSprite, CCLabelProtocol
 	public string String { get { return @string(); } set { setString(value); } }
 
 	public void setFontSize(float fontSize) { fontSize_ = fontSize; updateSize(); }
-	public CGSize dimensions() { return dimensions_; }
 	public void setDimensions(CGSize dimensions) { dimensions_ = dimensions; updateSize(); }
-	public CGSize Dimensions { get { return dimensions(); } set { setDimensions(value); } }
-	public void setHorizontalAlignment(UITextAlignment alignment) { hAlignment_ = alignment; }
-	public void setVerticalAlignment(CCVerticalTextAlignment alignment) { vAlignment_ = alignment; }
+	public CGSize Dimensions { get { return dimensions_; } set { setDimensions(value); } }
+	// no glyphs are laid out, so alignments change nothing
+	public void setHorizontalAlignment(UITextAlignment alignment) { }
+	public void setVerticalAlignment(CCVerticalTextAlignment alignment) { }
 
 	internal override void _describe(StringBuilder sb)
 	{
@@ -64,16 +60,14 @@ public class CCLabelBMFont : CCNode, CCLabelProtocol, CCRGBAProtocol
 {
 	public static float HackExtraKerning;
 
-	protected string string_ = "", fntFile_;
+	protected string string_ = "";
 	protected float lineHeight_ = 32;
-	protected UITextAlignment alignment_ = UITextAlignment.Left;
 	protected ccColor3B color_ = ccColor3B.ccWHITE;
 	protected byte opacity_ = 255;
 
 	public static CCLabelBMFont labelWithString(string text, string fntFile)
 	{
 		var label = (CCLabelBMFont)new CCLabelBMFont().init();
-		label.fntFile_ = fntFile;
 		var fnt = UnityEngine.Resources.Load(fntFile, typeof(UnityEngine.TextAsset)) as UnityEngine.TextAsset;
 		int i = fnt != null ? fnt.text.IndexOf("lineHeight=", StringComparison.Ordinal) : -1;
 		if (i >= 0)
@@ -99,8 +93,7 @@ public class CCLabelBMFont : CCNode, CCLabelProtocol, CCRGBAProtocol
 
 	public string String { get { return @string(); } set { setString(value); } }
 
-	public void setAlignment(UITextAlignment alignment) { alignment_ = alignment; }
-	public UITextAlignment Alignment { get { return alignment_; } set { setAlignment(value); } }
+	public UITextAlignment Alignment { get; set; }
 
 	public ccColor3B color() { return color_; }
 	public void setColor(ccColor3B color) { color_ = color; }

@@ -8,7 +8,6 @@ public class CCMenu : CCLayer
 
 	protected CCMenuItem selectedItem_;
 	protected bool tracking_;
-	internal bool swallowsTouches_ = true;
 
 	public static CCMenu menuWithItems(CCMenuItem item, params object[] items)
 	{
@@ -33,7 +32,7 @@ public class CCMenu : CCLayer
 		return this;
 	}
 
-	public override void registerWithTouchDispatcher() { CCTouchDispatcher.sharedDispatcher()._addHandler(this, kCCMenuTouchPriority, swallowsTouches_, true); }
+	public override void registerWithTouchDispatcher() { CCTouchDispatcher.sharedDispatcher()._addHandler(this, kCCMenuTouchPriority, true, true); }
 
 	public CCMenuItem itemForTouch(UITouch touch)
 	{
@@ -143,8 +142,7 @@ public class CCMenuItem : CCNode
 	public bool isEnabled() { return isEnabled_; }
 	public virtual void setIsEnabled(bool enabled) { isEnabled_ = enabled; }
 	public bool IsEnabled { get { return isEnabled(); } set { setIsEnabled(value); } }
-	public bool isSelected() { return isSelected_; }
-	public bool IsSelected { get { return isSelected(); } }
+	public bool IsSelected { get { return isSelected_; } }
 
 	// the item's area in its parent's space
 	public CGRect rect()

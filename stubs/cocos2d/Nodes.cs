@@ -11,7 +11,6 @@ public class CCNode : NSObject
 	protected internal bool _visible = true;
 	protected internal CCGridBase _grid;
 	protected internal int _orderOfArrival;
-	static int arrivals_;
 	protected internal int zOrder_, tag_ = (int)CCNode_enum0.kCCNodeTagInvalid;
 	protected internal bool isRunning_, ignoreAnchorPointForPosition_;
 	protected CGPoint anchorPoint_;
@@ -19,6 +18,16 @@ public class CCNode : NSObject
 	protected CCCamera camera_;
 
 	public static CCNode node() { return (CCNode)new CCNode().init(); }
+
+	// scenes and layers: the whole screen, placed by their corner
+	protected object initScreenSized()
+	{
+		base.init();
+		ignoreAnchorPointForPosition_ = true;
+		anchorPoint_ = new CGPoint(0.5f, 0.5f);
+		contentSize_ = CCDirector.sharedDirector().winSize();
+		return this;
+	}
 
 	// ---- geometry
 
@@ -53,13 +62,11 @@ public class CCNode : NSObject
 	protected CGSize contentSize_;
 
 	public virtual void setAnchorPoint(CGPoint anchorPoint) { anchorPoint_ = anchorPoint; }
-	public CGPoint anchorPoint() { return anchorPoint_; }
-	public CGPoint AnchorPoint { get { return anchorPoint(); } set { setAnchorPoint(value); } }
+	public CGPoint AnchorPoint { get { return anchorPoint_; } set { setAnchorPoint(value); } }
 	public CGPoint anchorPointInPoints() { return new CGPoint(contentSize_.width * anchorPoint_.x, contentSize_.height * anchorPoint_.y); }
 
-	public int tag() { return tag_; }
 	public void setTag(int tag) { tag_ = tag; }
-	public int Tag { get { return tag(); } set { setTag(value); } }
+	public int Tag { get { return tag_; } set { setTag(value); } }
 	public int zOrder() { return zOrder_; }
 
 	public object userData() { return userData_; }
@@ -96,7 +103,6 @@ public class CCNode : NSObject
 	void insertChild(CCNode child, int z)
 	{
 		child.zOrder_ = z;
-		child._orderOfArrival = ++arrivals_;
 		int i = 0;
 		while (i < _children.count() && _children.objectAtIndex(i).zOrder_ <= z)
 			i++;
@@ -312,14 +318,7 @@ public class CCCamera : NSObject
 
 public class CCScene : CCNode
 {
-	public override object init()
-	{
-		base.init();
-		ignoreAnchorPointForPosition_ = true;
-		anchorPoint_ = new CGPoint(0.5f, 0.5f);
-		contentSize_ = CCDirector.sharedDirector().winSize();
-		return this;
-	}
+	public override object init() { return initScreenSized(); }
 
 	public static new CCScene node() { return (CCScene)new CCScene().init(); }
 }
@@ -328,14 +327,7 @@ public class CCLayer : CCNode, CCStandardTouchDelegate, CCTouchOneByOneDelegate
 {
 	protected bool isTouchEnabled_, isKeyboardEnabled_;
 
-	public override object init()
-	{
-		base.init();
-		ignoreAnchorPointForPosition_ = true;
-		anchorPoint_ = new CGPoint(0.5f, 0.5f);
-		contentSize_ = CCDirector.sharedDirector().winSize();
-		return this;
-	}
+	public override object init() { return initScreenSized(); }
 
 	public static new CCLayer node() { return (CCLayer)new CCLayer().init(); }
 
@@ -354,7 +346,6 @@ public class CCLayer : CCNode, CCStandardTouchDelegate, CCTouchOneByOneDelegate
 	// standard delegate by default (menus and others register targeted)
 	public virtual void registerWithTouchDispatcher() { CCTouchDispatcher.sharedDispatcher()._addHandler(this, 0, false, false); }
 
-	public bool isTouchEnabled() { return isTouchEnabled_; }
 	public void setIsTouchEnabled(bool enabled)
 	{
 		if (isTouchEnabled_ == enabled)
@@ -368,8 +359,8 @@ public class CCLayer : CCNode, CCStandardTouchDelegate, CCTouchOneByOneDelegate
 		}
 	}
 	public void setTouchEnabled(bool enabled) { setIsTouchEnabled(enabled); }
-	public bool IsTouchEnabled { get { return isTouchEnabled(); } set { setIsTouchEnabled(value); } }
-	public bool TouchEnabled { get { return isTouchEnabled(); } set { setIsTouchEnabled(value); } }
+	public bool IsTouchEnabled { get { return isTouchEnabled_; } set { setIsTouchEnabled(value); } }
+	public bool TouchEnabled { get { return isTouchEnabled_; } set { setIsTouchEnabled(value); } }
 
 	public void setIsKeyboardEnabled(bool enabled)
 	{

@@ -33,8 +33,7 @@ public class CCTexture2D : NSObject
 	public int pixelsHigh { get { return name_.height; } }
 	public int PixelsHigh { get { return name_.height; } }
 
-	public CGSize contentSize() { return new CGSize(name_.width / scale_, name_.height / scale_); }
-	public CGSize ContentSize { get { return contentSize(); } }
+	public CGSize ContentSize { get { return new CGSize(name_.width / scale_, name_.height / scale_); } }
 
 	// filtering is a GL texture parameter; the GL stand-in samples nothing, so there is nothing to keep
 	public void setAntiAliasTexParameters() { }
@@ -107,20 +106,15 @@ public class CCSpriteFrameCache : NSObject
 		NSDictionary dict = NSDictionary.dictionaryWithContentsOfFile(plist);
 		if (dict == null)
 			return;
-		var metadata = dict.__objectForKey("metadata") as NSDictionary<object>;
-		string textureFile = metadata != null ? metadata.__objectForKey("textureFileName") as string : null;
-		textureFile = textureFile != null ? System.IO.Path.Combine(System.IO.Path.GetDirectoryName(plist) ?? "", textureFile)
-			: System.IO.Path.ChangeExtension(plist, ".png");
+		var metadata = (NSDictionary<object>)dict.__objectForKey("metadata");
+		string textureFile = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(plist), (string)metadata.__objectForKey("textureFileName"));
 		CCTexture2D texture = CCTextureCache.sharedTextureCache().addImage(textureFile);
 		float s = texture.scale_;
-		var frames = dict.__objectForKey("frames") as NSDictionary<object>;
-		if (frames == null)
-			return;
-		foreach (var entry in frames.items) {
+		foreach (var entry in ((NSDictionary<object>)dict.__objectForKey("frames")).items) {
 			var f = (NSDictionary<object>)entry.Value;
 			CGRect r = CGRectFromString((string)f.__objectForKey("frame"));
-			CGPoint o = CGPointFromString((string)f.__objectForKey("offset") ?? "{0,0}");
-			CGSize size = f.__objectForKey("sourceSize") != null ? CGSizeFromString((string)f.__objectForKey("sourceSize")) : r.size;
+			CGPoint o = CGPointFromString((string)f.__objectForKey("offset"));
+			CGSize size = CGSizeFromString((string)f.__objectForKey("sourceSize"));
 			var frame = new CCSpriteFrame().initWithTexture(texture, new CGRect(r.origin.x / s, r.origin.y / s, r.size.width / s, r.size.height / s),
 				f.__objectForKey("rotated").boolValue(), new CGPoint(o.x / s, o.y / s), new CGSize(size.width / s, size.height / s));
 			frame.name_ = entry.Key;
@@ -163,7 +157,6 @@ public class CCSprite : CCNode, CCRGBAProtocol, CCBlendProtocol
 
 	public static CCSprite spriteWithFile(string file) { return (CCSprite)new CCSprite().initWithFile(file); }
 	public static CCSprite spriteWithTexture(CCTexture2D texture) { return (CCSprite)new CCSprite().initWithTexture(texture); }
-	public static CCSprite spriteWithTexture(CCTexture2D texture, CGRect rect) { return (CCSprite)new CCSprite().initWithTexture(texture, rect); }
 	public static CCSprite spriteWithSpriteFrame(CCSpriteFrame frame) { return (CCSprite)new CCSprite().initWithSpriteFrame(frame); }
 	public static CCSprite spriteWithSpriteFrameName(string name) { return (CCSprite)new CCSprite().initWithSpriteFrameName(name); }
 
@@ -194,7 +187,6 @@ public class CCSprite : CCNode, CCRGBAProtocol, CCBlendProtocol
 
 	public CCTexture2D texture() { return texture_; }
 	public void setTexture(CCTexture2D texture) { texture_ = texture; }
-	public CCTexture2D Texture { get { return texture(); } set { setTexture(value); } }
 
 	public CGRect textureRect() { return rect_; }
 	public CGRect TextureRect { get { return textureRect(); } set { setTextureRect(value); } }
@@ -322,8 +314,7 @@ public class CCSpriteBatchNode : CCNode
 		return batch;
 	}
 
-	public CCTexture2D texture() { return texture_; }
-	public CCTexture2D Texture { get { return texture(); } }
+	public CCTexture2D Texture { get { return texture_; } }
 
 	internal override void _describe(StringBuilder sb)
 	{

@@ -69,8 +69,6 @@ public struct ccV3F_C4B_T2F_Quad
 
 public enum ccDeviceOrientation
 {
-	kCCDeviceOrientationPortrait,
-	kCCDeviceOrientationPortraitUpsideDown,
 	kCCDeviceOrientationLandscapeLeft,
 	kCCDeviceOrientationLandscapeRight,
 }
@@ -78,7 +76,6 @@ public enum ccDeviceOrientation
 public enum CCVerticalTextAlignment
 {
 	kCCVerticalTextAlignmentTop,
-	kCCVerticalTextAlignmentCenter,
 	kCCVerticalTextAlignmentBottom,
 	UITextAlignmentTop = kCCVerticalTextAlignmentTop,
 	Bottom = kCCVerticalTextAlignmentBottom,

@@ -55,16 +55,19 @@ public class ProgressRulesTests
 		Assert.Equal("Guest é", next.objectForKey("fbname"));
 		Assert.Equal(19.25f, ((NSMutableArray)next.objectForKey("levels")).objectAtIndex(19).floatValue());
 
-		// a plist written to Documents (as GhostRecorder does) reads back the same, mutable
+		// a plist written to Documents as GhostRecorder writes one ([time, bike, {file, frames}]) reads back the same, mutable
 		Environment.SetEnvironmentVariable("BIKERIVALS_DOCUMENTS", Path.Combine(Path.GetTempPath(), "bikerivals-docs-" + Guid.NewGuid()));
 		string path = Device.documentsDirectory() + "/g_test";
 		Assert.False(NSFileManager.defaultManager().fileExistsAtPath(path));
-		Assert.True(NSArray.arrayWithObjects(NSNumber.numberWithFloat(12.5f), NSNumber.numberWithInt(2), save, null).writeToFile(path, true));
+		var body = new NSMutableDictionary().init();
+		body.setObject("headSprite.png", "file");
+		body.setObject(levels, "frames");
+		Assert.True(NSArray.arrayWithObjects(NSNumber.numberWithFloat(12.5f), NSNumber.numberWithInt(2), body, null).writeToFile(path, true));
 		var ghost = (NSMutableArray)NSArray.arrayWithContentsOfFile(path);
 		Assert.Equal(12.5f, ghost.objectAtIndex(0).floatValue());
 		Assert.Equal(2, ghost.objectAtIndex(1).intValue());
 		var item = (NSMutableDictionary)ghost.objectAtIndex(2);
-		Assert.Equal("Guest é", item.objectForKey("fbname"));
-		Assert.Equal(19.25f, ((NSMutableArray)item.objectForKey("levels")).objectAtIndex(19).floatValue());
+		Assert.Equal("headSprite.png", item.objectForKey("file"));
+		Assert.Equal(19.25f, ((NSMutableArray)item.objectForKey("frames")).objectAtIndex(19).floatValue());
 	}
 }

@@ -15,7 +15,6 @@ public class CCParticleSystemQuad : CCNode
 	public ccColor4F startColor;
 
 	protected string file_;
-	protected float angle_;
 	protected bool active_ = true;
 	
 	internal static object particleWithFile(string particleFile) 
@@ -25,7 +24,7 @@ public class CCParticleSystemQuad : CCNode
 		return system;
 	}
 
-	internal void setAngle(float a) { angle_ = a; }
+	internal void setAngle(float a) {}
 	internal void stopSystem() { active_ = false; }
 	internal void resetSystem() { active_ = true; }
 	internal bool active() { return active_; }

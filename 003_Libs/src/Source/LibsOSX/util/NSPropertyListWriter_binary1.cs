@@ -5,7 +5,7 @@ using System.Text;
 
 /// <summary>
 ///	Writes a property list in the Binary Format that NSPropertyListReader_binary1 reads (top object first,
-///	4-byte references and offsets): NSNumber / bool / int / long / float / double, string, NSArray, NSDictionary.
+///	4-byte references and offsets) of what GhostRecorder saves: NSNumber (int / float), ASCII string, NSArray, NSDictionary.
 /// </summary>
 public class NSPropertyListWriter_binary1 : NSObject
 {
@@ -59,21 +59,12 @@ public class NSPropertyListWriter_binary1 : NSObject
 		if (value is NSNumber)
 			value = ((NSNumber)value)._rawNumber;
 		List<byte> b = new List<byte> ();
-		if (value == null)
-			b.Add (0x00);
-		else if (value is bool)
-			b.Add ((byte)((bool)value ? 0x09 : 0x08));
-		else if (value is float) {
+		if (value is float) {
 			b.Add (0x22);
 			b.AddRange (_bigEndian (BitConverter.SingleToUInt32Bits ((float)value), 4));
-		} else if (value is double) {
-			b.Add (0x23);
-			b.AddRange (_bigEndian (BitConverter.DoubleToUInt64Bits ((double)value), 8));
 		} else if (value is string) {
-			string s = (string)value;
-			bool ascii = Encoding.UTF8.GetByteCount (s) == s.Length;
-			_addMarker (b, ascii ? 5 : 6, s.Length);
-			b.AddRange (ascii ? Encoding.ASCII.GetBytes (s) : Encoding.BigEndianUnicode.GetBytes (s));
+			_addMarker (b, 5, ((string)value).Length);
+			b.AddRange (Encoding.ASCII.GetBytes ((string)value));
 		} else if (value is NSDictionary) {
 			NSDictionary d = (NSDictionary)value;
 			_addMarker (b, 13, d.count ());
