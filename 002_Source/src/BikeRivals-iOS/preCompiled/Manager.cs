@@ -199,7 +199,7 @@ public void update( float dt)
 	    physics_.setStep(physics_.step()+1);
 	}
 	
-	if(simulation_ == SimulationState.SIMULATION_STOP) 
+	if(simulation_ == SimulationState.SIMULATION_PLAY) 
 	{
 	    entityManager_.updateOcclusion();
 	}
