@@ -802,7 +802,7 @@ public class BikeCommon1 : Bike
 							var fwdWheelForce = frontWheel.GetLinearVelocity();
 							fwdWheelForce *= 150f;
 
-							fwdWheelForce = Box2DUtils.rotateVector(fwdWheelForce, -90);
+							fwdWheelForce = Box2DUtils.rotateVector(fwdWheelForce, -(float)Math.PI / 2f);
 
 							var fwdWheelPosition_ = frontWheel.GetPosition();
 							frontWheel.ApplyForce(fwdWheelForce, fwdWheelPosition_);
