@@ -85,7 +85,7 @@ public class MultiplayerScroller : MenuLayer, ButtonDelegate
         case (int)ScrollerType.SCROLLER_CHALLENGE:
             return @global.GAMEMANAGER.multiplayerSystem().theirTurnChallengeCount();
         case (int)ScrollerType.SCROLLER_SELECTFRIEND:
-            return friendCount_ - friendsPlayingCount_;
+            return friendCount_;
         case (int)ScrollerType.SCROLLER_NEWGAME:
             return 0;
         }
