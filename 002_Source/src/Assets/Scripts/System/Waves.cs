@@ -148,11 +148,14 @@ public class Waves : CCNode, CCBAnimationManagerDelegate
     {
         this.vertlet ();
         this.diffuse ();
-        int i = StdC.rand() % (_count - 2) + 1;
-        float d = (float)(StdC.rand() % 20 / 20.0f);
-        _h2[i - 1] += d / 2;
-        _h2[i] += d;
-        _h2[i + 1] += d / 2;
+        if (_count > 2)
+        {
+            int i = StdC.rand() % (_count - 2) + 1;
+            float d = (float)(StdC.rand() % 20 / 20.0f);
+            _h2[i - 1] += d / 2;
+            _h2[i] += d;
+            _h2[i + 1] += d / 2;
+        }
 
         if (this.fluidType_ == FluidType.FLUID_LAVA)
         {
