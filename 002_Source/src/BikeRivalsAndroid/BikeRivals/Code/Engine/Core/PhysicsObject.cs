@@ -809,7 +809,7 @@ public class PhysicsObject : Entity, NSCopying, IPhysicsEntity {
             }
         }
 
-        if (global.MANAGER.simulation() != SimulationState.SIMULATION_STOP && mountedSprites_ != null) {
+        if (global.MANAGER.simulation() != SimulationState.SIMULATION_STOP && mountedSprites_ != null && body_ != null) {
             foreach (MountableObject sprite in mountedSprites_) {
                 sprite.setPose(Entity.b2VectorToccp(body_.GetPosition()), -body_.GetAngle());
             }
@@ -1204,7 +1204,9 @@ public class PhysicsObject : Entity, NSCopying, IPhysicsEntity {
             fillMesh_.clear();
             fillMeshCount = fillMesh_.reserveVertexes(vertexes_.count());
         } else {
-            fillMesh_.removeFromParentAndCleanup(true);
+            if (fillMesh_ != null) {
+                fillMesh_.removeFromParentAndCleanup(true);
+            }
             fillMesh_ = null;
         }
 
@@ -1233,7 +1235,9 @@ public class PhysicsObject : Entity, NSCopying, IPhysicsEntity {
             edgeMesh_.clear();
             edgeMeshCount = edgeMesh_.reserveVertexes(vertexes_.count() * 2 + 2);
         } else {
-            edgeMesh_.removeFromParentAndCleanup(true);
+            if (edgeMesh_ != null) {
+                edgeMesh_.removeFromParentAndCleanup(true);
+            }
             edgeMesh_ = null;
         }
 
@@ -1359,7 +1363,7 @@ public class PhysicsObject : Entity, NSCopying, IPhysicsEntity {
     }
 
     public bool hasJointAnchors() {
-        return (jointAnchors_.count() > 0);
+        return (jointAnchors_ != null && jointAnchors_.count() > 0);
     }
 
     public override void refreshEntity() {
@@ -1380,9 +1384,9 @@ public class PhysicsObject : Entity, NSCopying, IPhysicsEntity {
                     ja.setJointRemoved();
                 }
             }
-
-            base.unloadEntity();
         }
+
+        base.unloadEntity();
     }
 
     public void fadeOutAndUnload() {
