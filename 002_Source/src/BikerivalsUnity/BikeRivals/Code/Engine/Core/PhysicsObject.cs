@@ -809,7 +809,7 @@ public class PhysicsObject : Entity, NSCopying, IPhysicsEntity {
             }
         }
 
-        if (global.MANAGER.simulation() != SimulationState.SIMULATION_STOP && mountedSprites_ != null) {
+        if (global.MANAGER.simulation() != SimulationState.SIMULATION_STOP && mountedSprites_ != null && body_ != null) {
             foreach (MountableObject sprite in mountedSprites_) {
                 sprite.setPose(Entity.b2VectorToccp(body_.GetPosition()), -body_.GetAngle());
             }
@@ -1361,7 +1361,7 @@ public class PhysicsObject : Entity, NSCopying, IPhysicsEntity {
     }
 
     public bool hasJointAnchors() {
-        return (jointAnchors_.count() > 0);
+        return (jointAnchors_ != null && jointAnchors_.count() > 0);
     }
 
     public override void refreshEntity() {
@@ -1384,9 +1384,9 @@ public class PhysicsObject : Entity, NSCopying, IPhysicsEntity {
                     ja.setJointRemoved();
                 }
             }
-
-			base.unloadEntity();
 		}
+
+		base.unloadEntity();
 	}
 
 	public void fadeOutAndUnload()
