@@ -30,7 +30,7 @@ public class PropertyList : Property
         if(refArray_ != null){
             foreach(NSNumber num in refArray_){
                 int index = num.intValue () + @global.MANAGER.entityManager().loadOffset();
-                if(index != -1){
+                if(num.intValue () != -1){
                     Entity entity = (Entity)entities.objectAtIndex(index);
                     
                     dict.setObject(entity, entity.name());
