@@ -211,7 +211,7 @@ public class MotoPizza: BikeCommon1
             torsoJointDist = MotoPizza.TORSO_DJOINT_DIST_NORMAL - (MotoPizza.TORSO_DJOINT_DIST_NORMAL - MotoPizza.TORSO_DJOINT_DIST_FORWARD) * this.poseValue_;
             waistJointDist = MotoPizza.WAIST_DJOINT_DIST_NORMAL - (MotoPizza.WAIST_DJOINT_DIST_NORMAL - MotoPizza.WAIST_DJOINT_DIST_FORWARD) * this.poseValue_;
 
-            headJointFreq = MotoPizza.HEAD_DJOINT_FREQ_NORMAL + (MotoPizza.HEAD_DJOINT_FREQ_NORMAL - MotoPizza.HEAD_DJOINT_FREQ_FORWARD) * this.poseValue_;
+            headJointFreq = MotoPizza.HEAD_DJOINT_FREQ_NORMAL - (MotoPizza.HEAD_DJOINT_FREQ_NORMAL - MotoPizza.HEAD_DJOINT_FREQ_FORWARD) * this.poseValue_;
             torsoJointFreq = MotoPizza.TORSO_DJOINT_FREQ_NORMAL - (MotoPizza.TORSO_DJOINT_FREQ_NORMAL - MotoPizza.TORSO_DJOINT_FREQ_FORWARD) * this.poseValue_;
             waistJointFreq = MotoPizza.WAIST_DJOINT_FREQ_NORMAL - (MotoPizza.WAIST_DJOINT_FREQ_NORMAL - MotoPizza.WAIST_DJOINT_FREQ_FORWARD) * this.poseValue_;
 
