@@ -80,6 +80,7 @@ public class ContentScroller : CCNode, CCTouchOneByOneDelegate, CCRGBAProtocol
         {
             content_.removeAllChildrenWithCleanup(true);
             content_.Position = CGPoint.Zero;
+            content_.setContentSize(new CGSize(content_.ContentSize.width, 0.0f));
             lastStuffY_ = 0.0f;
         }
 
@@ -106,7 +107,7 @@ public class ContentScroller : CCNode, CCTouchOneByOneDelegate, CCRGBAProtocol
                 return false;
             }
 
-            CGPoint nodePos = NSObject.ccpAdd(node.Position, NSObject.ccpAdd(CGPoint.Zero, Position));
+            CGPoint nodePos = NSObject.ccpAdd(node.Position, NSObject.ccpAdd(content_.Position, Position));
 
             float nodeYBottom = nodePos.y - node.ContentSize.height * node.AnchorPoint.y;
             float nodeYTop = nodeYBottom + node.ContentSize.height;
