@@ -1002,7 +1002,7 @@ public class Sprite : Entity, NSCopying, MountableObject
 				ghostSprite_.updateTexture();
 				ghostSprite_.loadEntity();
 			}
-		} else {
+		} else if (ghostSprite_ != null) {
 			ghostSprite_.removeFromParentAndCleanup(true);
 			ghostSprite_ = null;
 		}
@@ -1147,10 +1147,12 @@ public class Sprite : Entity, NSCopying, MountableObject
 
 	public void setFeelBeat(bool feelBeat)
 	{
-		if (sprite_ != null)
+		feelBeat_ = feelBeat;
+		
+		if (feelBeat_ && sprite_ != null)
 			sprite_.setBlendFunc(new ccBlendFunc(0, 0));
 		
-		if (sprite_ != null)
+		if (feelBeat_ && sprite_ != null)
 			sprite_.setOpacityModifyRGB(true);
 	}
 
