@@ -17,7 +17,7 @@ public class FriendPhoto : CCSprite, DownloadHandlerDelegate
     {
         float size = this.textureRect().size.height;
 
-        if(size != 100.0f)
+        if(size != 0.0f)
             this.setScale((100.0f/(size)) * 0.51f);
     }
     public virtual object initPhotoForID(string facebookID, string googlePlusURL)
