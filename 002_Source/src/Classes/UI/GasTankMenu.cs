@@ -160,7 +160,7 @@ public class GasTankMenu : MenuLayer, CCTouchOneByOneDelegate
     }
     public override bool ccTouchBegan(UITouch touch, UIEvent @event)
     {
-        if(!this.Visible)
+        if(!this.Visible || !plusMenu_.Visible)
             return false;
         
         if(!this.containsTouch(touch))
