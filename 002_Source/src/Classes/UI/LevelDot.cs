@@ -132,6 +132,9 @@ using CocosSharp;public class LevelDot : CCNode
     
     public void levelSelected(object level)
     {
+        if(_delegate == null)
+            return;
+        
         NSInvocation invocation = NSInvocation.invocationWithMethodSignature(((NSObject)(object)_delegate).methodSignatureForSelector(new SEL("canTouch")));
         invocation.setTarget(_delegate);
         invocation.setSelector(new SEL("canTouch"));
