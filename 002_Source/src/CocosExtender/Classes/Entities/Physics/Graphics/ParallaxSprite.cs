@@ -462,6 +462,7 @@ public class ParallaxSprite : Entity
             spriteList_.addObject(sprite_0);
             parallaxLayer_.addChild(sprite_0, z_);
         }
+        reloadSprite();
     }
 
     public override void update(float dt) {
