@@ -198,11 +198,11 @@ public class PhysicsDistanceJoint : PhysicsJoint
     {
         if (anchorPointA_ != null && anchorPointB_ != null)
         {
-            b2Vec2 pA = anchorPointA_.b2Pos();
-            b2Vec2 pB = anchorPointB_.b2Pos();
+            b2Vec2 pA = Box2DUtils.transformPoint(anchorPointA_.b2Pos(), pObjectA_);
+            b2Vec2 pB = Box2DUtils.transformPoint(anchorPointB_.b2Pos(), pObjectB_);
 
             b2Vec2 diff = pA - pB;
-            length_ = diff.Length();
+            setLength(diff.Length());
         }
     }
     public override void setPhysicsObjectA(PhysicsObject pObjectA)
