@@ -207,6 +207,7 @@ public class PhysicsEntity : Entity
     }
     public override void setRotation(float rotation)
     {
+        float deltaRotation = rotation - rotation_p;
         rotation_p = rotation;
         // Update the transformation of the component entities
         if (loaded_)
@@ -218,15 +219,16 @@ public class PhysicsEntity : Entity
                 if (ObjectRTTID.isKindOfClass(e, typeof(Sprite)) || ObjectRTTID.isKindOfClass(e, typeof(Trigger)) || ObjectRTTID.isKindOfClass(e, typeof(PhysicsObject)))
                 {
                     CGPoint cp = ((CCNode)e).position();
-                    @global.APPLY_ROT(position_p, ref cp, rotation_p);
+                    @global.APPLY_ROT(position_p, ref cp, deltaRotation);
                     ((CCNode)e).setPosition(cp);
-                    ((CCNode)e).setRotation(rotation_p + ((CCNode)e).rotation());
+                    ((CCNode)e).setRotation(deltaRotation + ((CCNode)e).rotation());
                 }
             }
         }
     }
     public override void setScale(float scale)
     {
+        float scaleFactor = scale / scale_p;
         scale_p = scale;
         if (loaded_)
         {
@@ -237,9 +239,9 @@ public class PhysicsEntity : Entity
                 if (ObjectRTTID.isKindOfClass(e, typeof(Sprite)) || ObjectRTTID.isKindOfClass(e, typeof(Trigger)) || ObjectRTTID.isKindOfClass(e, typeof(PhysicsObject)))
                 {
                     CGPoint cp = ((CCNode)e).position();
-                    @global.APPLY_SCALE(position_p, ref cp, scale_p);
+                    @global.APPLY_SCALE(position_p, ref cp, scaleFactor);
                     ((CCNode)e).setPosition(cp);
-                    ((CCNode)e).setScale(((CCNode)e).scale() * scale_p);
+                    ((CCNode)e).setScale(((CCNode)e).scale() * scaleFactor);
                 }
             }
         }
