@@ -191,10 +191,13 @@ public class PhysicsLineJoint : PhysicsJoint
     // Vertical or Horizontal flips can be done by flipping the anchors
     public override void prepareFlip()
     {
-        flipAnchors_ = true;
+        if (lineJoint_ != null)
+        {
+            flipAnchors_ = true;
 
-        savedAnchorA_ = lineJoint_.GetAnchorA();
-        savedAnchorB_ = lineJoint_.GetAnchorB();
+            savedAnchorA_ = lineJoint_.GetAnchorA();
+            savedAnchorB_ = lineJoint_.GetAnchorB();
+        }
     }
     public override void flip(CGPoint center, CGPoint axis)
     {
