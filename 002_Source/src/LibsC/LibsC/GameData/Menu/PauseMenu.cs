@@ -90,6 +90,13 @@ public class PauseMenu:CCLayer
         CCBReader.setPositionMultiplier(1.0f);
         this.addChild(pauseNode_);
         hideMenu();
+        if (this.visible())
+        {
+            updateStars();
+            pauseNode_.updateTimes();
+            pauseNode_.enableMenu();
+            this.setIsKeyboardEnabled(true);
+        }
     }
 
 	public void btnExit()
