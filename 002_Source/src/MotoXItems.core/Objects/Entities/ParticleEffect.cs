@@ -186,8 +186,11 @@ public class ParticleEffect : PhysicsEntity
 	public void setParticleFile (string particleFile)
 	{
 		particleFile_ = particleFile;
-		particleSystem_.removeFromParentAndCleanup (true);
-		particleSystem_ = null;
+		if (particleSystem_ != null) 
+		{
+			particleSystem_.removeFromParentAndCleanup (true);
+			particleSystem_ = null;
+		}
 		particleLoaded_ = false;
 		loadParticleSystem ();
 	}
