@@ -49,13 +49,16 @@ public class Spikes : PhysicsEntity
 	{
 		spikeSprite_ = (Sprite)getObjectByName ("spikeSprite");
 		trigger_ = (Trigger)getObjectByName ("tkill");
-		if (trigger_.body () != null) 
+		if (trigger_ != null && trigger_.body () != null) 
 		{
 			trigger_.body ().GetFixtureList ().SetSensor (false);
 		}
-		ccTexParams texParams = new ccTexParams (163, 163, 153, 152);
-		spikeSprite_.setTextParams (texParams);
-		spikeSprite_.sprite ().texture ().setAntiAliasTexParameters ();
+		if (spikeSprite_ != null) 
+		{
+			ccTexParams texParams = new ccTexParams (163, 163, 153, 152);
+			spikeSprite_.setTextParams (texParams);
+			spikeSprite_.sprite ().texture ().setAntiAliasTexParameters ();
+		}
 		updateXRepeat ();
 		if (spikeSprite_ != null) 
 		{
@@ -97,7 +100,7 @@ public class Spikes : PhysicsEntity
 	
 	public void updateXRepeat ()
 	{
-		if (spikeSprite_ == null && trigger_ == null) 
+		if (spikeSprite_ == null || trigger_ == null) 
 		{
 			return;
 		}
