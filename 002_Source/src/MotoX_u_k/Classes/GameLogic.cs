@@ -528,7 +528,7 @@ using System;
 
 		public bool performRoofRide()
 		{
-			bool ready = roofRideTime_ == 0f;
+			bool ready = roofRideTime_ <= 0f;
 			bool result;
 			if (ready)
 			{
@@ -545,7 +545,7 @@ using System;
 
 		public bool performRoofTouch()
 		{
-			bool ready = roofTouchTime_ == 0f;
+			bool ready = roofTouchTime_ <= 0f;
 			bool result;
 			if (ready)
 			{
