@@ -342,6 +342,7 @@ public class PhysicsRevoluteJoint : PhysicsJoint
 			
 			float tmp = -this.revoluteJoint_.GetMotorSpeed ();
 			this.revoluteJoint_.SetMotorSpeed (tmp);
+			this.targetSpeed_ = -this.targetSpeed_;
 			float lowerLimit = this.revoluteJoint_.GetLowerLimit ();
 			float upperLimit = this.revoluteJoint_.GetUpperLimit ();
 			float dAngle = Box2DUtils.getAngleFromVector (ccpTob2Vector (axis)) + (float)System.Math.PI / 2f;
