@@ -468,7 +468,7 @@ public class Camera : Entity, ICamera
 
 	public void setObjectName (string objectName)
 	{
-		objectName_ = "heroTorso";
+		objectName_ = objectName;
 		if(loaded_) updateWeakRef();
 	}
 	
