@@ -302,7 +302,7 @@ public class FileOperationsIOS : NSObject
             rootEntityForPrefab.loadEntity();
         }
 
-        if (prefab != null && operationType == OperationType.OPERATION_PREFAB)
+        if (prefab != null && rootEntityForPrefab != null && operationType == OperationType.OPERATION_PREFAB)
         {
             // Save off prefab name
             rootEntityForPrefab.PrefabName = NSString.lastPathComponent(fullpath).stringByDeletingPathExtension();
