@@ -752,12 +752,12 @@ public class Challenge : CCLayer, NSCoding, MultiplayerBarProtocol
 
     public void setAState(AsyncState aState)
     {
-        if (loaded_ && aState_ == AsyncState.ASTATE_READY) {
+        aState_ = aState;
+
+        if (loaded_) {
             statusMsg_.String = getCurrentStatusMessage();
             timePassed_.String = getTimePassed();
         }
-
-        aState_ = aState;
     }
     
     public void updateTransparency()
