@@ -183,6 +183,9 @@ public class Config : NSObject {
 
 	public void loadDefaultGameConfig() {
 		@global.CCLOG("Loading default config");
+		if(this.gameConfig_ == null) {
+			this.gameConfig_ = new NSMutableDictionary();
+		}
 		this.setGravityY(-60);
 		this.setVIter(20);
 		this.setPIter(10);
