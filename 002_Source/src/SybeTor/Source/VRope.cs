@@ -105,7 +105,7 @@ public class VRope : NSObject {
 				CGPoint b = NSObject.ccpSub( nextPosition, currentPosition );
 			
 				a = NSObject.ccpNormalize( a );
-				b = NSObject.ccpNormalize( a );
+				b = NSObject.ccpNormalize( b );
 
 				CGPoint segmentDirection = NSObject.ccpAdd( a, b );
 				segmentDirection = new CGPoint( -segmentDirection.y, segmentDirection.x );
@@ -234,7 +234,7 @@ public class VRope : NSObject {
 		CGPoint nextDir = NSObject.ccpSub( pointC, pointB );
 
 		prevDir = NSObject.ccpNormalize( prevDir );
-		nextDir = NSObject.ccpNormalize( prevDir );
+		nextDir = NSObject.ccpNormalize( nextDir );
 
 		CGPoint segementDirection = NSObject.ccpAdd( prevDir, nextDir );
 
