@@ -300,6 +300,9 @@ public class ExplosiveBarrel : PhysicsEntity, CCBAnimationManagerDelegate
 
         this.playerContacts_ = 0;
 
-        this.explosionText_.removeFromParentAndCleanup(true);
+        if (this.explosionText_ != null)
+        {
+            this.explosionText_.removeFromParentAndCleanup(true);
+        }
     }
 }
