@@ -227,6 +227,7 @@ public class XtremeBike : BikeCommon1
         this.revJointHead_.setMinLimit2(headMin, headMax);
         this.revJointElbow_.setMinLimit2(elbowMin, elbowMax);
         this.revJointKnee_.setMinLimit2(kneeMin, kneeMax);
+        this.revJointKnee2_.setMinLimit2(kneeMin, kneeMax);
         this.revJointFoot1_.setMinLimit2(footMin, footMax);
         this.revJointFoot2_.setMinLimit2(footMin, footMax);
     }
