@@ -80,6 +80,16 @@ public class LevelTests
 		Assert.DoesNotContain("posted kill", win);
 	}
 
+	// Space pressed every frame: the first press after the kill's retry label shows comes before the label's splash
+	[Fact]
+	public void SpacePressedAsSoonAsTheRetryLabelShowsRetriesTheLevel()
+	{
+		string mash = string.Concat(System.Linq.Enumerable.Repeat("key Space\nwait 1\n", 200));
+		string output = Play.Run(null, ToMap + Dot2 + "wait 100\nkey W\n" + mash + "quit\n", Prefs("LevelInfo[1].locked i 0\n"));
+		Assert.DoesNotContain("Exception", output);
+		Assert.True(Regex.Matches(output, "posted kill").Count > 1, "the retry reset the level and the bike fell again");
+	}
+
 	[Fact]
 	public void PauseStopsTheClockAndItsMenuResumesRestartsAndExitsToTheLevelMap()
 	{

@@ -257,8 +257,11 @@ public class HudLayer : CCLayer
 			tapRetryLabel_.removeFromParentAndCleanup(true);
 			tapRetryLabel_ = null;
 			
-			splashSprite_.removeFromParentAndCleanup(true);
-			splashSprite_ = null;
+			if (splashSprite_ != null)
+			{
+				splashSprite_.removeFromParentAndCleanup(true);
+				splashSprite_ = null;
+			}
 		}
 	}
 	
