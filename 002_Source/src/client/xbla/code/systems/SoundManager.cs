@@ -248,7 +248,7 @@ public class SoundManager : NSObject
 			if (load > 0.9f && ! playedCooldown) {
 				playedCooldown = true;
 				cooldown.play();
-			} else if (load == 0 || load > prevLoad) {
+			} else if (load <= 0.9f && (load == 0 || load > prevLoad)) {
 				playedCooldown = false;
 			}
 			
