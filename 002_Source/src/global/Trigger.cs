@@ -663,10 +663,7 @@ public class Trigger : Entity, MountableObject, IPhysicsEntity
                 {
                     NSNotificationCenter.defaultCenter().postNotificationName(sendEvent_, this, null);
 
-                    if (NSString.isEqualToString(leaveEvent_, ""))
-                    {
-                        pendingAction_ = false;
-                    }
+                    pendingAction_ = false;
                 }
                 else if (!NSString.isEqualToString(leaveEvent_, ""))
                 {
@@ -878,7 +875,7 @@ public class Trigger : Entity, MountableObject, IPhysicsEntity
 
         if (body_ != null)
         {
-            body_.SetTransform(ccpTob2Vector(position), rotation_p);
+            body_.SetTransform(ccpTob2Vector(position), @global.CC_DEGREES_TO_RADIANS(rotation_p));
         }
     }
 
@@ -917,6 +914,11 @@ public class Trigger : Entity, MountableObject, IPhysicsEntity
     public virtual void Deactivate()
     {
         isEnabled_ = false;
+
+        if ((action_ == TriggerAction.ACTION_SENDEVENT) && !NSString.isEqualToString(leaveEvent_, ""))
+        {
+            pendingAction_ = true;
+        }
 
         if (groupEntity_ != null)
         {
