@@ -79,6 +79,7 @@ public class WorldPanel : CCNode
 			{
 				this.removeChild(dot);
 			}
+			_dots.removeAllObjects();
 		}
 		
 		_isLoaded = false;
