@@ -576,7 +576,7 @@ public class LevelSelectionMenu : MenuLayer, ButtonDelegate, CCStandardTouchDele
 	
 	public void setLevelDetail(LevelDetail lvlDetail)
 	{
-		if (canTouch())
+		if (!canTouch())
 		{
 			return;
 		}
