@@ -580,6 +580,9 @@ public class NSObject : id
 	
 	public static void glPopMatrix() {
 		top--;
+		UnityEngine.GL.PopMatrix();
+		UnityEngine.GL.PushMatrix();
+		UnityEngine.GL.MultMatrix(stack[top]);
 	}
 	
 	public static Matrix4x4 glGetMatrix() {
