@@ -59,7 +59,7 @@ public class NSArray : NSArray<object>
 
 	public NSArray initWithObjects(object[] array, int length)
 	{
-		items = new List<object>(array);
+		items = new List<object>(array.Take(length));
 		return this;
 	}
 	
