@@ -38,7 +38,7 @@ public class NSDictionary : NSDictionary<object>
 
 	public NSDictionary initWithObjects(object[] values, string[] keys, int length)
 	{
-		for (int n = 0; n < keys.Length; n++)
+		for (int n = 0; n < length; n++)
 		{
 			items[keys[n]] = values[n];
 		}
