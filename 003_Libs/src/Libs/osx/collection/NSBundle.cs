@@ -194,7 +194,7 @@ public class NSBundle : NSObject
 		ReadFileList();		
 		NSMutableArray files = NSMutableArray.arrayWithCapacity (100);		
 		foreach (string file in fileList.Keys) {
-			if (file.EndsWith (type) && file.StartsWith(directory))	{
+			if (file.EndsWith (type) && (directory == null || file.StartsWith(directory)))	{
 				files.addObject (file);
 			}
 		}
