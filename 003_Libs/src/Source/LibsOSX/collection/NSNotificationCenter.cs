@@ -86,7 +86,7 @@ public class NSNotificationCenter : NSObject
 		List<ObserverInfo> observersForName = observers [name];
 		for (int i = 0; i < observersForName.Count; ++i) {
 			if (observersForName [i].Observer == observer)
-				if (observersForName [i].Object == @object || observersForName [i].Object == null) {
+				if (@object == null || observersForName [i].Object == @object || observersForName [i].Object == null) {
 					observersForName.RemoveAt (i);
 					--i;
 				}
