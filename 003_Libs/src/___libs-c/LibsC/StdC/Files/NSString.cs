@@ -192,12 +192,12 @@ public static class NSString {
 
 	public static NSComparisonResult compare(this string a, string b, NSSearchOptions options) {
 		int i = 0;
-		if(options == 0) {
+		if(options == 0 || options == NSSearchOptions.NSLiteralSearch) {
 			// NSLiteralSearch
 			i = string.Compare(a, b);
 		} else {
 			if(options == NSSearchOptions.NSNumericSearch) {
-				i = string.CompareOrdinal(a, b);
+				i = _numericCompare(a, b);
 			} else {
 				id.Log("WARNING: unimplemented comparison type "+options);
 				StdC._NYI();
@@ -214,6 +214,27 @@ public static class NSString {
 		if(i < 0) return NSComparisonResult.NSOrderedAscending;
 		if(i > 0) return NSComparisonResult.NSOrderedDescending;
 		return NSComparisonResult.NSOrderedSame;
+	}
+	
+	private static int _numericCompare(string a, string b) {
+		if(a == null || b == null) return string.CompareOrdinal(a, b);
+		int i = 0, j = 0;
+		while(i < a.Length && j < b.Length) {
+			if(a[i] >= '0' && a[i] <= '9' && b[j] >= '0' && b[j] <= '9') {
+				int si = i, sj = j;
+				while(i < a.Length && a[i] >= '0' && a[i] <= '9') i++;
+				while(j < b.Length && b[j] >= '0' && b[j] <= '9') j++;
+				string na = a.Substring(si, i - si).TrimStart('0');
+				string nb = b.Substring(sj, j - sj).TrimStart('0');
+				if(na.Length != nb.Length) return na.Length - nb.Length;
+				int c = string.CompareOrdinal(na, nb);
+				if(c != 0) return c;
+			} else {
+				if(a[i] != b[j]) return a[i] - b[j];
+				i++; j++;
+			}
+		}
+		return (a.Length - i) - (b.Length - j);
 	}
 	
 	#endregion
