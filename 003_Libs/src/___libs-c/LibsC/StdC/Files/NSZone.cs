@@ -29,15 +29,24 @@ public static class ObjectExtensions {
 		return o;
 	}
 	
-	public static int intValue(this object o) { if(o == null) return 0; return Convert.ToInt32(fixup(o), System.Globalization.CultureInfo.InvariantCulture); }
-	public static uint uintValue(this object o) { if(o == null) return 0; return Convert.ToUInt32(fixup(o), System.Globalization.CultureInfo.InvariantCulture); }
+	// a string gives its leading number as NSString does: zero when it has none, cut to a whole number where one is asked for
+	private static object number(object o, bool whole) {
+		var f = fixup(o);
+		if(!(f is string)) return f;
+		double d;
+		if(!double.TryParse((string)f, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out d)) return 0.0;
+		return whole ? Math.Truncate(d) : d;
+	}
+	
+	public static int intValue(this object o) { if(o == null) return 0; return Convert.ToInt32(number(o, true), System.Globalization.CultureInfo.InvariantCulture); }
+	public static uint uintValue(this object o) { if(o == null) return 0; return Convert.ToUInt32(number(o, true), System.Globalization.CultureInfo.InvariantCulture); }
 	public static uint unsignedIntegerValue(this object o) { return o.uintValue(); }
-	public static long longValue(this object o) { if(o == null) return 0; return Convert.ToInt64(fixup(o), System.Globalization.CultureInfo.InvariantCulture); }
-	public static long longLongValue(this object o) { if(o == null) return 0; return Convert.ToInt64(fixup(o), System.Globalization.CultureInfo.InvariantCulture); }
-	public static ulong ulongValue(this object o) { if(o == null) return 0; return Convert.ToUInt64(fixup(o), System.Globalization.CultureInfo.InvariantCulture); }
-	public static bool boolValue(this object o) { if(o == null) return false; if(o is string && ((string)o).ToLowerInvariant() == "no") return false; if(o is string && ((string)o).ToLowerInvariant() == "yes") return true; return Convert.ToBoolean(fixup(o), System.Globalization.CultureInfo.InvariantCulture); }
-	public static float floatValue(this object o) { if(o == null) return 0; return Convert.ToSingle(fixup(o), System.Globalization.CultureInfo.InvariantCulture); }
-	public static double doubleValue(this object o) { if(o == null) return 0; return Convert.ToDouble(fixup(o), System.Globalization.CultureInfo.InvariantCulture); }
+	public static long longValue(this object o) { if(o == null) return 0; return Convert.ToInt64(number(o, true), System.Globalization.CultureInfo.InvariantCulture); }
+	public static long longLongValue(this object o) { if(o == null) return 0; return Convert.ToInt64(number(o, true), System.Globalization.CultureInfo.InvariantCulture); }
+	public static ulong ulongValue(this object o) { if(o == null) return 0; return Convert.ToUInt64(number(o, true), System.Globalization.CultureInfo.InvariantCulture); }
+	public static bool boolValue(this object o) { if(o == null) return false; if(o is string && ((string)o).ToLowerInvariant() == "no") return false; if(o is string && ((string)o).ToLowerInvariant() == "yes") return true; if(o is string) { var s = ((string)o).TrimStart().TrimStart('+', '-').TrimStart('0'); return s.Length > 0 && "YyTt123456789".IndexOf(s[0]) >= 0; } return Convert.ToBoolean(fixup(o), System.Globalization.CultureInfo.InvariantCulture); }
+	public static float floatValue(this object o) { if(o == null) return 0; return Convert.ToSingle(number(o, false), System.Globalization.CultureInfo.InvariantCulture); }
+	public static double doubleValue(this object o) { if(o == null) return 0; return Convert.ToDouble(number(o, false), System.Globalization.CultureInfo.InvariantCulture); }
 	
 	public static object pointerValue(this object o) { return o; }
 	
