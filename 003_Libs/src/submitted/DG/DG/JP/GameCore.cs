@@ -214,6 +214,7 @@ public class XNAGlue {
             
         }
         pointerPressedDuringFrame = false;
+        anyMouseEventDuringFrame = false;
         prevPointerPressed = pointerPressed;
             
 	}
