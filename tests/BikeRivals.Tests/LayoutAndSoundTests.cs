@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Issue 5: a layout from the Resources folder binds its class's members, its menu items reach the class's selectors,
+// A layout from the Resources folder binds its class's members, its menu items reach the class's selectors,
 // its sequences complete after their duration; SoundManager plays through CocosDenshion with the mute flags respected.
 [Collection("InProcess")]
 public class LayoutAndSoundTests : CCBAnimationManagerDelegate

@@ -3,7 +3,7 @@ using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Jobs 8-10 through the program's own start: level 1 (times [20, 10, 0.5]) is finished ~0.93 s after W (2 stars).
+// Level complete, next level, submit score, progress and ghost, through the program's own start: level 1 (times [20, 10, 0.5]) is finished ~0.93 s after W (2 stars).
 // End menu (LevelCompletedMenu.ccbi) buttons in screen pixels: Exit 120 240, Restart 284 240, Next 448 240, Submit 284 301.
 public class LevelCompleteTests
 {

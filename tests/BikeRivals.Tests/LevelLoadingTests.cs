@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// Issue 4: a level plist from the Resources folder (level 1, "1/1_1.plist") loads through the game's own path
+// A level plist from the Resources folder (level 1, "1/1_1.plist") loads through the game's own path
 // (GameManager.loadGame -> GameConfig_T1.plist -> FileOperationsIOS.loadWorldFrom) into the Box2D world: its ground
 // PhysicsObject polygon and its Triggers get bodies; stepped, the bike's dynamic bodies fall into the finish Trigger,
 // which posts its event ("levelwin").

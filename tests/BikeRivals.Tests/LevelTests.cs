@@ -3,7 +3,7 @@ using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Jobs 5-7: level map, playing a level, the pause menu, through the program's own start. Level 1 (dot 1) has its
+// Level map, playing a level, the pause menu, through the program's own start. Level 1 (dot 1) has its
 // finish under the start (the Box2D stand-in has no collision response: the bike falls through the ground into it);
 // level 2 (dot 2) has a kill boundary there; dot 3 has no level and stays locked. The level map rests at x 0 (blank
 // panel art of PANEL_SIZE) and the clicks land on the dots' centres.

@@ -2,7 +2,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Jobs 1-4: start, main menu, options popup, scores grid, through the program's own start.
+// Start, main menu, options popup, scores grid, through the program's own start.
 // Click positions are the layouts' (MainMenu.ccbi, OptionsPopup.ccbi) in screen pixels, origin top-left.
 public class MainMenuTests
 {

@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Jobs 8-10, the rules they rest on: stars from the level's times; the upsell on every 5th end menu; GameData's save
+// The rules that level completion and progress rest on: stars from the level's times; the upsell on every 5th end menu; GameData's save
 // (NSUserDefaults) and ghost files (Documents) come back as written in the next run.
 [Collection("InProcess")]
 public class ProgressRulesTests
