@@ -302,8 +302,8 @@ public class ParallaxSprite : Entity
             return;
         }
 
-        CGSize size_0;
-        size_0 = sprite_.textureRect().size;
+        CGSize textureSize;
+        textureSize = sprite_.textureRect().size;
 
         CGSize winSize;
         winSize = @global.MANAGER.getScreenSize();
@@ -323,7 +323,7 @@ public class ParallaxSprite : Entity
         if (screenLeftBound >= position_p.x * 10)
             currX += xRepeatVal_;
 
-        if (currX - xRepeatVal_ + size_0.width * scale_p * scaleFactor_ > screenLeftBound) {
+        if (currX - xRepeatVal_ + textureSize.width * scale_p * scaleFactor_ > screenLeftBound) {
             currX -= xRepeatVal_;
             repeatTimes_++;
         }
@@ -336,23 +336,23 @@ public class ParallaxSprite : Entity
                 flipX = !flipX;
         }
 
-        CCSprite sprite_0;
+        CCSprite repeatedSprite;
         int count = spriteList_.count();
 
         if (count < repeatTimes_) {
             for (int i = 0; i < (repeatTimes_ - count); i++) {
-                sprite_0 = this.createSprite();
-                sprite_0.setAnchorPoint(new CGPoint(0, 0));
+                repeatedSprite = this.createSprite();
+                repeatedSprite.setAnchorPoint(new CGPoint(0, 0));
 
-                spriteList_.addObject(sprite_0);
-                parallaxLayer_.addChild(sprite_0, z_);
+                spriteList_.addObject(repeatedSprite);
+                parallaxLayer_.addChild(repeatedSprite, z_);
             }
         }
         else if (count > repeatTimes_) {
             for (int i = 0; i < (count - repeatTimes_); i++) {
-                CCSprite tempSprite_0 = (CCSprite)spriteList_.objectAtIndex(0);
-                spriteList_.removeObject(tempSprite_0);
-                tempSprite_0.removeFromParentAndCleanup(true);
+                CCSprite tempSprite = (CCSprite)spriteList_.objectAtIndex(0);
+                spriteList_.removeObject(tempSprite);
+                tempSprite.removeFromParentAndCleanup(true);
             }
         }
 
@@ -363,15 +363,15 @@ public class ParallaxSprite : Entity
         else camFix = new CGPoint(winSize.width / 2 - c1.x, winSize.height / 2 - c1.y);
 
         for (int i = 0; i < repeatTimes_; i++) {
-            sprite_0 = (CCSprite)spriteList_.objectAtIndex(i);
-            sprite_0.setPosition(new CGPoint(currX + xRepeatVal_ * i + camFix.x, position_p.y * 10 + camFix.y));
-            sprite_0.setScale(scale_p * scaleFactor_);
+            repeatedSprite = (CCSprite)spriteList_.objectAtIndex(i);
+            repeatedSprite.setPosition(new CGPoint(currX + xRepeatVal_ * i + camFix.x, position_p.y * 10 + camFix.y));
+            repeatedSprite.setScale(scale_p * scaleFactor_);
 
             if (alternateFlipX_) {
-                sprite_0.setFlipX(flipX);
+                repeatedSprite.setFlipX(flipX);
                 flipX = !flipX;
             }
-            sprite_0.setColor(
+            repeatedSprite.setColor(
                 new ccColor3B((byte)(255 * @global.globalColor_.r), (byte)(255 * @global.globalColor_.g), (byte)(255 * @global.globalColor_.b))
                 );
         }
@@ -428,25 +428,25 @@ public class ParallaxSprite : Entity
     }
 
     public CCSprite createSprite() {
-        CCSprite sprite_0;
+        CCSprite newSprite;
 
         if (spriteSheet_) {
             if (NSString.isEqualToString(frame_, "")) {
-                sprite_0 = CCSprite.spriteWithFile("notexture.png");
+                newSprite = CCSprite.spriteWithFile("notexture.png");
             }
             else {
-                sprite_0 = CCSprite.spriteWithSpriteFrameName(frame_);
+                newSprite = CCSprite.spriteWithSpriteFrameName(frame_);
             }
         }
         else {
             if (NSString.isEqualToString(textureFile_, "")) {
-                sprite_0 = CCSprite.spriteWithFile("notexture.png");
+                newSprite = CCSprite.spriteWithFile("notexture.png");
             }
             else {
-                sprite_0 = CCSprite.spriteWithFile(Device.getFullFilePath(textureFile_));
+                newSprite = CCSprite.spriteWithFile(Device.getFullFilePath(textureFile_));
             }
         }
-        return sprite_0;
+        return newSprite;
     }
 
     //! <summary>Deletes all sprites from repeat list, but create them again.</summary>
@@ -456,11 +456,11 @@ public class ParallaxSprite : Entity
         removeAllSprites();
 
         for (int i = 0; i < count; i++) {
-            CCSprite sprite_0 = createSprite();
-            sprite_0.setAnchorPoint(new CGPoint(0, 0));
+            CCSprite repeatedSprite = createSprite();
+            repeatedSprite.setAnchorPoint(new CGPoint(0, 0));
 
-            spriteList_.addObject(sprite_0);
-            parallaxLayer_.addChild(sprite_0, z_);
+            spriteList_.addObject(repeatedSprite);
+            parallaxLayer_.addChild(repeatedSprite, z_);
         }
         reloadSprite();
     }
