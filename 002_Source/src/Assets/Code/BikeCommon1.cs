@@ -1407,8 +1407,7 @@ public class BikeCommon1 : Bike
 
 	public override bool loadEntity()
 	{
-		var flag = base.loadEntity();
-		return flag;
+		return base.loadEntity();
 	}
 
 	public override void unloadEntity()

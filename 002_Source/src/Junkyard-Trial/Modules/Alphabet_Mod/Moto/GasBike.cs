@@ -280,8 +280,7 @@ public class GasBike : BikeCommon1
 			this
 		});
 		this.loadMotoParts();
-		bool memberVariable = base.loadEntity();
-		return memberVariable;
+		return base.loadEntity();
 	}
 	
 	public override void unloadEntity()

@@ -283,8 +283,7 @@ public class HarleyMoto : BikeCommon1
 			this
 		});
 		this.loadMotoParts();
-		bool memberVariable = base.loadEntity();
-		return memberVariable;
+		return base.loadEntity();
 	}
 	
 	public override void unloadEntity()
