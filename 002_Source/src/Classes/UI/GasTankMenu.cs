@@ -195,7 +195,7 @@ public class GasTankMenu : MenuLayer, CCTouchOneByOneDelegate
     
     public static GasTankMenu node()
     {
-        return (GasTankMenu)(object)((GasTankMenu)(object)(new GasTankMenu())).init();
+        return (GasTankMenu)(new GasTankMenu()).init();
     }
     public GasTankMenu()
     {

@@ -43,7 +43,7 @@ public class LevelDetail : CCLayer
     
     public static LevelDetail node()
     {
-        return (LevelDetail)(object)((LevelDetail)(object)(new LevelDetail())).init();
+        return (LevelDetail)(new LevelDetail()).init();
     }
     public LevelDetail()
     {

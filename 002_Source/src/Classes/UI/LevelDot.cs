@@ -135,7 +135,7 @@ using CocosSharp;public class LevelDot : CCNode
         if(_delegate == null)
             return;
         
-        NSInvocation invocation = NSInvocation.invocationWithMethodSignature(((NSObject)(object)_delegate).methodSignatureForSelector(new SEL("canTouch")));
+        NSInvocation invocation = NSInvocation.invocationWithMethodSignature(((NSObject)_delegate).methodSignatureForSelector(new SEL("canTouch")));
         invocation.setTarget(_delegate);
         invocation.setSelector(new SEL("canTouch"));
         invocation.invoke();
@@ -180,7 +180,7 @@ using CocosSharp;public class LevelDot : CCNode
     
     public static LevelDot node()
     {
-        return (LevelDot)(object)((LevelDot)(object)(new LevelDot())).init();
+        return (LevelDot)(new LevelDot()).init();
     }
     
     public MCMenuPassTouch Menu { get {return _menu; } }
