@@ -37,7 +37,7 @@ public static class NextStepExtensions
 	
 	public static void performBlock (this NSObject node, System.Action action, double delay)
 	{
-		action ();
+		NSTimer.scheduledTimerWithTimeInterval (delay, action, new SEL ("Invoke"), null, false);
 	}
 	
 	public static void writeToFile(this NSMutableDictionary a, string b, bool c)
