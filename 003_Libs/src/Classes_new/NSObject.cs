@@ -600,6 +600,9 @@ public class NSObject : id
 	public static void glViewport(float a, float b, float c, float d) {
 	}
 	
+	public static void glScissor(float a, float b, float c, float d) {
+	}
+	
 	public static void gluLookAt(float x, float y, float z, float x1, float y1, float z1, float x2, float y2, float z2) {
 		glTranslatef(-x, -y, 0);
 	}

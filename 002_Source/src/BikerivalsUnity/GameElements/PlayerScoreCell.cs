@@ -64,6 +64,10 @@ public class ScissorTestNode : CCNode
         if(!this.Visible)
             return;
 
+        float scale = CCDirector.sharedDirector().contentScaleFactor();
+        NSObject.glEnable(gl.GL_SCISSOR_TEST);
+        NSObject.glScissor(_clipRect.origin.x * scale, _clipRect.origin.y * scale, _clipRect.size.width * scale, _clipRect.size.height * scale);
+
         base.visit();
 
         NSObject.glDisable(13);
