@@ -654,7 +654,7 @@ public class Challenge : CCLayer, NSCoding, MultiplayerBarProtocol
 
     public CGSize size()
     {
-        CGSize size = new CGSize(barSprite_.TextureRect.size.width, barSprite_.TextureRect.size.height);
+        CGSize size = menuItemSprite_.ContentSize;
 
         return size;
     }
